@@ -87,7 +87,7 @@ public class Audio : MonoBehaviour
     /// The second argument is how long in seconds the temporary object lives before it is
     /// destroyed, so a clip longer than that is cut off.
     /// </summary>
-    public void PlaySE(string id, float time)
+    public void PlaySE(string id, float time = 1f)
     {
         //============= SE音效=================
         if (!bSE) {

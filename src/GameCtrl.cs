@@ -202,11 +202,11 @@ public class GameCtrl : Link_Base {
 		dumpPrint("RoomSetting---" , 
 				 " GState.m_State : "+ STATE_DSP(GState.m_State) + ", ST ( " + GState.Content[GState.m_State].ST + " ) " +
 				 "checkTrialCanPlay ( " + isTrial + " )  " +
-				 "isTrial ( " + core.isTrial + " )  " +
+				 "isTrial ( " + GlobalSetting.isTrial + " )  " +
 				 ", RoomID( " + core.GD.RoomID.ToString() + " ) " +
 				 ", SubRoomID( " + core.GD.SubRoomID + " ) " +
 				 ", RoomST( " + core.GD.RoomST + " ) " +
-				 ", iTrialRoomID( " + core.iTrialRoomID + " )" +
+				 ", iTrialRoomID( " + GlobalSetting.iTrialRoomID + " )" +
 				 "~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~RoomSetting..........................................."
 				  );  
 		
@@ -420,9 +420,9 @@ public class GameCtrl : Link_Base {
 		
 		dumpPrint("Ending----------------------------------------------",  "  GState.m_State : " + STATE_DSP(GState.m_State) + 
 		" , ST ( " + GState.Content[GState.m_State].ST + " ) " + 
-		" isTrial ( " + core.isTrial + " )  " +
+		" isTrial ( " + GlobalSetting.isTrial + " )  " +
 				  ", RoomID( " + core.GD.RoomID.ToString() + " ) " +
-				  ", iTrialRoomID( " + core.iTrialRoomID + " )" );
+				  ", iTrialRoomID( " + GlobalSetting.iTrialRoomID + " )" );
 
 		core.SaveUserData();
 		

@@ -67,6 +67,11 @@ public class GlobalSetting : Link_Base{
     public enum OBJG { Root = 0, Interface, MAX };
 
     private enum STATE_START { INIT = 0, EDITER, GOLOGO, GOTITLE, WAIT, MAX };
+    /// <summary>
+    /// GetSelect: TEST is the editor's (never set); StartGame uses 1 new game, 2 continue and 3 a
+    /// chosen room.
+    /// </summary>
+    public enum SELECT { TEST = 0, ITEMTEST = 4 };
     // ===================================
     public static GlobalSetting core;
     public TestLoadingADMode TestLoadingAD;
@@ -458,6 +463,7 @@ public class GlobalSetting : Link_Base{
 
         if (core == null){
 			core = this;
+			DontDestroyOnLoad(gameObject);
 		}
 
         // Runs before the duplicate check, so every instance logs the start event.

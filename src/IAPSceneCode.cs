@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Data;
 using System;
 using System.Xml.Serialization;
 using UnityEngine.Purchasing;
