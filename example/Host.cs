@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -116,11 +117,12 @@ public static class Host
         sb.Append(path);
         foreach (Component c in go.GetComponents<Component>())
         {
-            if (c is Text t && t.text.Length > 0) sb.Append("  text=\"" + t.text.Replace("\n", "\\n") + "\"");
-            if (c is Image i && (i.overrideSprite ?? i.sprite) != null) sb.Append("  sprite=" + (i.overrideSprite ?? i.sprite).name);
-            if (c is RawImage r && r.texture != null) sb.Append("  texture=" + r.texture.name);
+            if (c is Text t && t.enabled && t.text.Length > 0) sb.Append("  text=\"" + Regex.Replace(t.text, "</?(color|size|b|i)(=[^>]*)?>", "").Replace("\n", "\\n") + "\"");
+            if (c is Image i && i.enabled && (i.overrideSprite ?? i.sprite) != null) sb.Append("  sprite=" + (i.overrideSprite ?? i.sprite).name);
+            if (c is RawImage r && r.enabled && r.texture != null) sb.Append("  texture=" + r.texture.name);
             if (c is CanvasGroup g) sb.Append("  alpha=" + Math.Round(g.alpha, 2).ToString(System.Globalization.CultureInfo.InvariantCulture));
             if (c is Dropdown d) sb.Append("  options=" + string.Join(",", d.options.Select(o => o.text)) + " value=" + d.value);
+            if (c is Graphic gr && gr.enabled && gr.color.a < 1) sb.Append("  color.a=" + Math.Round(gr.color.a, 2).ToString(System.Globalization.CultureInfo.InvariantCulture));
             if (c is Button b) sb.Append(b.enabled ? "  [button]" : "  [button off]");
         }
         sb.AppendLine();

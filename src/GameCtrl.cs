@@ -353,6 +353,7 @@ public class GameCtrl : Link_Base {
 							GameOBJ[(int) GameCtrl.OBJG.TalkSys]  = null;
 						}
 						GameOBJ[(int) GameCtrl.OBJG.TalkSys] = GT.Instantiate("Prefab/TalkSys","TalkSys",core.Root);
+						GameOBJ[(int) GameCtrl.OBJG.TalkSys].GetComponent<TalkSys>().SetEvent(cClickTarget.SeekAct);
 
 						GState.Content[(int) GameCtrl.STATE_START.SEEK_PROC].ST = 1000;
 						break;					

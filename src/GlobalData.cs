@@ -76,8 +76,7 @@ public class GlobalData {
 		Note nt = new Note ();
 		nt.noteLabel = noteLabel;
 		nt.noteData = noteData;
-		// hh is a 12-hour clock with no AM/PM marker, so 01:00 and 13:00 print the same.
-		nt.noteTimestamp = DateTime.Now.ToString ("yyyy/MM/dd hh:mm:ss");
+		nt.noteTimestamp = DateTime.Now.ToString ("yyyy/MM/dd HH:mm:ss");
 		return nt;
 	}
 
@@ -85,7 +84,7 @@ public class GlobalData {
 		Note nt = new Note ();
 		nt.noteLabel = noteLabel;
 		nt.noteData = noteData;
-		nt.noteTimestamp = DateTime.Now.ToString ("yyyy/MM/dd hh:mm:ss");
+		nt.noteTimestamp = DateTime.Now.ToString ("yyyy/MM/dd HH:mm:ss");
         // Stores the room name at the moment the note is added; newNote leaves noteAt empty.
         nt.noteAt = GlobalSetting.core.getCurRoomForNotebook();
 		Notebook.Add (nt);

@@ -246,14 +246,14 @@ public class Seek : MonoBehaviour
     }
 
     /// <summary>
-    /// Rows with 6 or fewer columns always show. Rows with 10 or more columns never show. Otherwise
-    /// every flag from column 7 onward must pass.
+    /// Rows with 6 or fewer columns always show. Rows with more than 10 columns never show.
+    /// Otherwise every flag from column 7 (F1 to F3) must pass.
     /// </summary>
     public bool IsShow(string[] str)
     {
         if (str.Length > (int) ItemShow.H)
         {
-            if (str.Length >= (int) ItemShow.MAX)
+            if (str.Length > (int) ItemShow.MAX)
             {
                 return false;
             }

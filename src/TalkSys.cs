@@ -604,12 +604,12 @@ string IMG_PATH = "Pic/Img";
         }
 
 
-        // DELETE leaves state as EFFECT because it starts no tween to reset it.
         if (processType == "DELETE")
         {
             oImgObject.SetActive(false);
             imgDictionary.Remove(sImgName);
             Destroy(oImgObject);
+            state = (int)STATE.CHECKEND;
         }
 
 

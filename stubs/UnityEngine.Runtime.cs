@@ -17,7 +17,7 @@ namespace UnityEngine
         public static float fixedDeltaTime { get { return Engine.FrameSeconds; } }
         public static int frameCount { get; private set; }
 
-        internal static void Advance(float dt) { time += dt; frameCount++; }
+        internal static void Advance(float dt) { frameCount++; time = (float)(frameCount * (double)dt); }
         internal static void Reset() { time = 0; frameCount = 0; }
     }
 
