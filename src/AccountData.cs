@@ -64,12 +64,6 @@ public class Account_Orders {
 			buy_order_list = new List<Order>();
 		}
 		
-		// The check compares the raw store id, but the stored order has its product id replaced by
-		// a label below. A repeat of a known product is therefore not caught by this check.
-		if ( checkOrder(order_product_id) == true ) {
-			return;
-		}
-		
 		Order oOrder = new Order();
 		
 		oOrder.order_id = sId;
@@ -90,6 +84,11 @@ public class Account_Orders {
 			// flag.
 			oOrder.order_product_id = "0移除廣告 ";
 			oAccount.buy_no_ads = 1;
+		}
+
+		// Orders are stored under the label set above, so that is what a repeat is checked against.
+		if ( checkOrder(oOrder.order_product_id) == true ) {
+			return;
 		}
 
 		buy_order_list.Add(oOrder);

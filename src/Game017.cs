@@ -16,13 +16,12 @@ public class Game017 : Game_Base
     void Start()
     {
         FadeIn();
-        ResetBoard();
-        // The clamp runs after ResetBoard, so a value above 8 is used once unclamped on the first
-        // draw.
+        // Clamped before the first draw, since ResetBoard fills the last PassLong of the 8 images.
         if(PassLong > 8)
         {
             PassLong = 8;
         }
+        ResetBoard();
     }
 
     // Update is called once per frame
