@@ -111,13 +111,16 @@ public static class Host
         return sb.ToString();
     }
 
+    /// <summary>A text as shown: without its rich-text tags.</summary>
+    public static string Plain(string text) { return Regex.Replace(text, "</?(color|size|b|i)(=[^>]*)?>", ""); }
+
     static void Describe(GameObject go, string path, StringBuilder sb)
     {
         if (!go.activeInHierarchy) return;
         sb.Append(path);
         foreach (Component c in go.GetComponents<Component>())
         {
-            if (c is Text t && t.enabled && t.text.Length > 0) sb.Append("  text=\"" + Regex.Replace(t.text, "</?(color|size|b|i)(=[^>]*)?>", "").Replace("\n", "\\n") + "\"");
+            if (c is Text t && t.enabled && t.text.Length > 0) sb.Append("  text=\"" + Plain(t.text).Replace("\n", "\\n") + "\"");
             if (c is Image i && i.enabled && (i.overrideSprite ?? i.sprite) != null) sb.Append("  sprite=" + (i.overrideSprite ?? i.sprite).name);
             if (c is RawImage r && r.enabled && r.texture != null) sb.Append("  texture=" + r.texture.name);
             if (c is CanvasGroup g) sb.Append("  alpha=" + Math.Round(g.alpha, 2).ToString(System.Globalization.CultureInfo.InvariantCulture));
