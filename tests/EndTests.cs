@@ -1,0 +1,270 @@
+// Issue 6: trial end, quit popup, loading-screen ads, supporter store, full ending, editor and logo.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class EndTests
+{
+    static bool Shown(string path) { return Play.Find(path) != null; }
+
+    static string Printed(params string[] commands)
+    {
+        TextWriter saved = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try { Play.Do(commands); }
+        finally { Console.SetOut(saved); }
+        return output.ToString();
+    }
+
+    static void ToTrialEnd()
+    {
+        Play.Start();
+        Play.Wait(5f);
+        for (int i = 0; i < 20; i++) Play.Do("click Title RoomChocie 1", "click Title RoomChocie 2");
+        Play.Do("click Title RoomChocie 3", "click Title RoomChocie 3");
+        Play.Do("set Title/RoomChoice/Room value 11", "set Title/RoomChoice/SubRoom value 1", "click Title OnRoomChocie");
+        Play.Wait(1f);
+    }
+
+    [Fact]
+    public void TrialEndsAtRoomFourteenStageOneAndGoesBackToTheTitle()
+    {
+        ToTrialEnd();
+        Assert.True(Shown("GameOverTrial/DownApp"));
+        Assert.False(Shown("GameCtrl"));
+        Assert.Equal(1, Play.Core.iRePlay);
+        Assert.Contains("OpenURL fb://", Printed("click GameOverTrial BtnFBClick"));
+        Assert.Contains("OpenURL sinaweibo://", Printed("click GameOverTrial BtnWEIBOClick"));
+        Play.Do("click GameOverTrial ShowAD", "click GameOverTrial BtnTitleClick");
+        Play.Wait(3f);
+        Assert.False(Shown("GameOverTrial"));
+        Assert.Single(Engine.Roots, r => r.name == "GlobalSetting");
+        Assert.True(Shown("Title/Panel/Continue"));
+        Play.Do("click Title/Panel/Continue");
+        Play.Wait(1f);
+        Assert.True(Shown("GameOverTrial"));
+        Assert.Equal(2, Play.Core.iRePlay);
+        Play.Do("click GameOverTrial BtnCloseAppClick");
+        Assert.True(Engine.QuitRequested);
+
+        Play.Editor(14, 1);
+        Assert.True(Shown("GameOverTrial"));
+    }
+
+    [Fact]
+    public void GameOverLineEndsTheTrial()
+    {
+        Play.Editor(2);
+        Play.Do("click Root/Seek/Object/Item_202");
+        Play.Wait(1f);
+        Play.Next();
+        Play.Wait(0.5f);
+        Assert.True(Shown("GameOverTrial"));
+    }
+
+    [Fact]
+    public void QuitPopupOpensOnceAndLeavesThreeWays()
+    {
+        Play.Editor();
+        Play.Do("key Escape");
+        Play.Wait(0.1f);
+        Play.Do("key Escape");
+        Play.Wait(0.1f);
+        Assert.Single(Play.Find("Root").GetComponentsInChildren<AppQuit>());
+        Assert.Contains("OpenURL fb://", Printed("click Root/AppQuit BtnFBClick"));
+        Assert.Contains("OpenURL sinaweibo://", Printed("click Root/AppQuit BtnWEIBOClick"));
+        LoadingAD.iLoadingADAndShowAD = 1;
+        Play.Do("click Root/AppQuit ShowAD");
+        Assert.Equal(0, LoadingAD.iLoadingADAndShowAD);
+        Play.Do("click Root/AppQuit ReturnGame");
+        Assert.False(Shown("Root/AppQuit"));
+        Assert.False(Play.Core.isShowApplicationWaitPopUp);
+
+        Play.Do("key Escape");
+        Play.Wait(0.1f);
+        Play.Do("click Root/AppQuit GotoMainTitle");
+        Play.Wait(3f);
+        Assert.True(Shown("Title/Panel"));
+        Assert.True(File.Exists(Path.Combine(Play.SaveDir, "GlobalData.xml")));
+        Assert.Equal(1, Play.Core.iRePlay);
+
+        Play.Start();
+        Play.Do("set GlobalSetting isShowApplicationWaitPopUp true");
+        Play.Wait(3f);
+        Assert.False(Shown("LOGO"));
+        Play.Do("set GlobalSetting isShowApplicationWaitPopUp false");
+        Play.Wait(0.1f);
+        Assert.True(Shown("LOGO"));
+    }
+
+    static void NewLoadingScreen()
+    {
+        Play.Do("set GameCtrl Reset true");
+        Play.Wait(0.5f);
+    }
+
+    [Fact]
+    public void LoadingScreensShowAdsInTurnButNeverToABuyer()
+    {
+        Play.Start("Editor");
+        Play.Do("set GlobalSetting RoomST 999");
+        Play.Wait(0.2f);
+        Assert.True(Shown("Root/Loading/Loading"));
+        Play.Wait(1f);
+        Assert.False(Shown("Root/Loading"));
+
+        NewLoadingScreen();
+        Assert.True(Shown("Root/Loading/Ad"));
+        Play.Wait(3f);
+        Assert.True(Shown("Root/Loading/Ad"));
+        Play.Do("click Root/Loading/Ad/Skip");
+        Play.Wait(0.1f);
+        Assert.False(Shown("Root/Loading"));
+
+        NewLoadingScreen();
+        Assert.StartsWith("休息一下", Play.Text("Root/Loading/AdWillShow/Text"));
+        Play.Wait(1f);
+        Assert.True(Shown("Root/Loading"));
+        Play.Wait(1.2f);
+        Assert.False(Shown("Root/Loading"));
+        Assert.Equal(0, LoadingAD.iLoadingADAndShowAD);
+
+        NewLoadingScreen();
+        Assert.True(Shown("Root/Loading/Ad"));
+        Play.Do("click Root/Loading/Ad/ShowAD");
+        Play.Wait(0.6f);
+        Assert.False(Shown("Root/Loading"));
+
+        Play.Core.account.buy_like_game = 1;
+        NewLoadingScreen();
+        Assert.True(Shown("Root/Loading/Loading"));
+        Assert.Equal(0, LoadingAD.iLoadingADAndShowAD);
+
+        Play.Core.account.buy_like_game = 0;
+        foreach (var mode in new[] { ("test_no_ad", "Loading"), ("test_skip_ad", "Ad"), ("test_none_skip_ad", "AdWillShow") })
+        {
+            Play.Do("set GlobalSetting TestLoadingAD " + mode.Item1);
+            NewLoadingScreen();
+            Assert.True(Shown("Root/Loading/" + mode.Item2));
+            Play.Wait(3f);
+        }
+    }
+
+    [Fact]
+    public void StoreSellsNothingHereUnlessATestPays()
+    {
+        Play.Editor();
+        Play.Do("scene IAP additive");
+        Play.Wait(0.1f);
+        Assert.True(Shown("IAP/PayList/Cafe/Buy") && Shown("IAP/PayList/NoAds/Buy"));
+        Assert.True(Shown("Root/Seek"));
+        Play.Do("click IAP/PayList/Cafe/Buy");
+        Assert.Contains("PurchasingUnavailable", Play.Text("IAP/Error/Text"));
+        Assert.Equal(0, Play.Core.account.buy_1_cafe);
+        Play.Do("click IAP show_Debug", "click IAP show_Debug", "click IAP show_Debug");
+        Assert.False(Shown("IAP/Debug"));
+        Play.Do("click IAP show_Debug");
+        Assert.Contains("account_Orders", Play.Text("IAP/Debug/Text"));
+        Play.Do("click IAP closeScene");
+        Play.Wait(0.1f);
+        Assert.False(Shown("IAP"));
+
+        Play.Do("scene IAP additive");
+        Play.Wait(0.1f);
+        Assert.Equal(PurchaseProcessingResult.Complete, UnityPurchasing.AnswerPaidForTest(IAPManager.PRODUCT_ID_AH2_1_CAFE));
+        Assert.True(Shown("IAP/Thanks"));
+        Assert.Contains("咖啡", Play.Text("IAP/Thanks/Text"));
+        Assert.Equal(1, Play.Core.account.buy_1_cafe);
+        Assert.Contains("1咖啡招待", File.ReadAllText(Path.Combine(Play.SaveDir, "account_orders.xml")));
+        UnityPurchasing.AnswerPaidForTest(IAPManager.PRODUCT_ID_AH2_1_CAFE);
+        Assert.Single(Play.Core.account_Orders.buy_order_list);
+        Play.Do("click IAP closeScene", "scene IAP additive");
+        Play.Wait(0.1f);
+        Assert.True(Shown("IAP/PayList/Cafe/Image_Thanks"));
+        Assert.False(Shown("IAP/PayList/Cafe/Image_Not_buy"));
+        Assert.True(Shown("IAP/PayList/NoAds/Image_Not_buy"));
+        Play.Do("click IAP closeScene");
+
+        NewLoadingScreen();
+        NewLoadingScreen();
+        Assert.True(Shown("Root/Loading/Loading"));
+
+        TextWriter saved = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        try { IAPManager.Instance.RestorePurchases(); }
+        finally { Console.SetError(saved); }
+        Assert.Contains("Not supported on this platform", log.ToString());
+    }
+
+    [Fact]
+    public void FullEndingShowsEachStepInTurn()
+    {
+        Play.Start();
+        Play.Wait(5f);
+        Play.Do("scene GameOver");
+        Play.Wait(0.5f);
+        Assert.True(Shown("GameOver/Step1"));
+        Assert.False(Shown("GameOver/Step2"));
+        Play.Wait(2f);
+        Assert.False(Shown("GameOver/Step1"));
+        Assert.True(Shown("GameOver/Step2"));
+        Play.Wait(1.8f);
+        Assert.Equal(1f, Play.Get<CanvasGroup>("GameOver/Step2").alpha);
+        Play.Wait(0.5f);
+        Assert.True(Shown("GameOver/Step3"));
+        Play.Wait(6f);
+        Assert.True(Shown("GameOver/Step3"));
+        Assert.Contains("OpenURL fb://", Printed("click GameOver BtnFBClick"));
+        Play.Do("click GameOver BtnClickAD", "click GameOver BtnTitleClick");
+        Play.Wait(5f);
+        Assert.True(Shown("Title/Panel"));
+        Play.Do("click Title ExitGame");
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void EditorBuildsItsRoomWithoutTheSaveAndGivesItems()
+    {
+        Play.Start("Editor");
+        GlobalData saved = new GlobalData();
+        saved.init();
+        saved.RoomID = 2;
+        Directory.CreateDirectory(Play.SaveDir);
+        GT.Seialize(Path.Combine(Play.SaveDir, "GlobalData.xml"), saved);
+        GT.Seialize_a(Path.Combine(Play.SaveDir, "account.xml"), new Account { RoomID = 2 });
+        Play.Do("set GlobalSetting RoomST 999");
+        Play.Wait(1.5f);
+        Assert.Equal(1, Play.Core.GD.RoomID);
+        Assert.True(Play.Seeking);
+        Play.Do("set GlobalSetting Item 109", "set GlobalSetting AddItem true");
+        Play.Wait(0.1f);
+        Assert.Equal("109", Play.Core.GD.ItemFlag.Last().ID);
+        Assert.Equal("Pic/Item/109", Play.Get<UnityEngine.UI.Image>("Root/UserInterFace/Bag/Panel/Item1").sprite.name);
+        GameObject seek = Play.Find("Root/Seek");
+        Play.Do("set GameCtrl Reset true");
+        Play.Wait(0.1f);
+        Assert.False(seek);
+        Play.Do("click Root/Loading/Ad/Skip");
+        Play.Wait(1.5f);
+        Assert.True(Play.Seeking);
+        Assert.True(Shown("Root/Seek/Object/Chara_5"));
+    }
+
+    [Fact]
+    public void LogoSceneLoadsStart()
+    {
+        Play.Start("Logo");
+        Play.Wait(2.5f);
+        Assert.True(Shown("Logo"));
+        Play.Wait(0.6f);
+        Assert.DoesNotContain(Engine.Roots, r => r.name == "Logo");
+        Assert.True(Shown("GlobalSetting"));
+        Play.Wait(5f);
+        Assert.True(Shown("Title/Panel"));
+    }
+}
