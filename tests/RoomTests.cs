@@ -188,7 +188,7 @@ public class RoomTests
     }
 
     /// <summary>Room 1 to its door: the butler, the drawer with the key, then the door's code.</summary>
-    public static void PlayRoomOneToTheDoor()
+    internal static void PlayRoomOneToTheDoor()
     {
         Play.NewGameToSeek();
         Play.Do("click Root/UserInterFace/Item_Info");
