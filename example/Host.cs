@@ -17,7 +17,7 @@ public static class Host
     public static void Start(string scene)
     {
         Engine.Reset();
-        Prefab.ResolveType(typeof(GlobalSetting).Name);
+        Prefab.ResolveType(typeof(GlobalSetting).Name); // the game's classes are then found by name
         Engine.LoadSceneNow(scene);
     }
 
