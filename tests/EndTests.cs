@@ -67,7 +67,7 @@ public class EndTests
     }
 
     [Fact]
-    public void QuitPopupOpensOnceAndLeavesThreeWays()
+    public void QuitPopupOpensOnceStopsBootAndLeavesThreeWays()
     {
         Play.Editor();
         Play.Do("key Escape");
@@ -99,6 +99,12 @@ public class EndTests
         Play.Do("set GlobalSetting isShowApplicationWaitPopUp false");
         Play.Wait(0.1f);
         Assert.True(Shown("LOGO"));
+
+        Play.Editor();
+        Play.Do("key Escape");
+        Play.Wait(0.1f);
+        Play.Do("click Root/AppQuit ExitGame");
+        Assert.True(Engine.QuitRequested);
     }
 
     static void NewLoadingScreen()

@@ -149,7 +149,8 @@ public class RoomTests
         Play.Do("click Root/UserInterFace/Notebook/Next", "click Root/UserInterFace/Notebook/Last");
         Assert.Equal("  3  /  3  ", Play.Text("Root/UserInterFace/Notebook/Page"));
         Assert.Matches(@"\d{4}/\d\d/\d\d \d\d:\d\d:\d\d", Play.Core.GD.Notebook[0].noteTimestamp);
-        Assert.Equal(System.DateTime.Now.Hour, System.DateTime.ParseExact(Play.Core.GD.Notebook[4].noteTimestamp, "yyyy/MM/dd HH:mm:ss", null).Hour);
+        System.DateTime written = System.DateTime.ParseExact(Play.Core.GD.Notebook[4].noteTimestamp, "yyyy/MM/dd HH:mm:ss", null);
+        Assert.InRange((System.DateTime.Now - written).TotalMinutes, -1, 1);
     }
 
     [Fact]
