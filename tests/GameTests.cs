@@ -26,7 +26,7 @@ public class GameTests
     static void Dial(string game, int slot, int value)
     {
         global::Slot s = Play.Get<global::Slot>(Games + game + "/Slot" + slot);
-        while (s.GetNum() != value) Play.Do("click " + Games + game + "/Slot" + slot + (value > s.GetNum() ? " ClickUp" : " ClickDown"));
+        for (int n = 0; n < 26 && s.GetNum() != value; n++) Play.Do("click " + Games + game + "/Slot" + slot + (value > s.GetNum() ? " ClickUp" : " ClickDown"));
     }
 
     [Theory]
@@ -86,7 +86,7 @@ public class GameTests
         Play.Do("click Root/TalkSys/Click");
         Play.Wait(0.1f);
         Play.Do("click Root/TalkSys/Click");
-        while (!Shown(Games + "Game017")) Engine.Frame();
+        for (int n = 0; n < 500 && !Shown(Games + "Game017"); n++) Engine.Frame();
         Play.Do("set " + Games + "Game017 PassLong 12");
         Engine.Frame();
         Assert.Equal(8, Play.Get<Game017>(Games + "Game017").PassLong);

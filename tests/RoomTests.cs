@@ -43,7 +43,7 @@ public class RoomTests
         Play.Wait(1.2f);
         Assert.False(Shown("Root/Loading"));
 
-        while (!Shown(Board) || Say().Length == 0) Play.Wait(0.02f);
+        for (int n = 0; n < 1000 && (!Shown(Board) || Say().Length == 0); n++) Play.Wait(0.02f);
         Assert.NotEqual("……這裡是哪裡？", Say());
         Play.Do("click Root/TalkSys/Click");
         Play.Wait(0.1f);
