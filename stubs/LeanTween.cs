@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public enum LeanTweenType { notUsed, linear, easeOutQuad, easeInQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInExpo, easeOutExpo, easeOutBack }
+public enum LeanTweenType { linear, easeOutQuad, easeInCubic, easeOutCubic, easeInExpo, easeOutExpo, easeOutBack }
 
 public class LTDescr
 {
@@ -26,8 +26,6 @@ public class LTDescr
         switch (type)
         {
             case LeanTweenType.easeOutQuad: return 1 - (1 - t) * (1 - t);
-            case LeanTweenType.easeInQuad: return t * t;
-            case LeanTweenType.easeInOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
             case LeanTweenType.easeInCubic: return t * t * t;
             case LeanTweenType.easeOutCubic: return 1 - (1 - t) * (1 - t) * (1 - t);
             case LeanTweenType.easeInExpo: return t <= 0 ? 0 : (float)Math.Pow(2, 10 * t - 10);

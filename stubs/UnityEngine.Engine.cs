@@ -255,8 +255,6 @@ namespace UnityEngine
             return new Coroutine();
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner) { routines.RemoveAll(r => r.owner == owner); }
-
         static void StepRoutines()
         {
             foreach (Routine r in routines.ToList())

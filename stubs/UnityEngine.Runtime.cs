@@ -14,14 +14,13 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float fixedTime { get { return time; } }
         public static float deltaTime { get { return Engine.FrameSeconds; } }
-        public static float fixedDeltaTime { get { return Engine.FrameSeconds; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt) { frameCount++; time = (float)(frameCount * (double)dt); }
         internal static void Reset() { time = 0; frameCount = 0; }
     }
 
-    public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
+    public enum KeyCode { None = 0, Escape = 27, Mouse0 = 323 }
 
     public static class Input
     {
@@ -42,7 +41,7 @@ namespace UnityEngine
         internal static void Reset() { next.Clear(); down.Clear(); }
     }
 
-    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -75,16 +74,14 @@ namespace UnityEngine
         }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Screen { public static int sleepTimeout { get; set; } }
 
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-        public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
         internal static void LogException(string where, Exception e) { Console.Error.WriteLine("Exception in " + where + ": " + e); }
     }
 
@@ -148,7 +145,7 @@ namespace UnityEngine
         internal static void Reset() { prefabs.Clear(); }
     }
 
-    public class AsyncOperation { public bool isDone { get { return true; } } }
+    public class AsyncOperation { }
 
     public class YieldInstruction { }
 
