@@ -5,27 +5,25 @@ using Xunit;
 
 public class BootTests
 {
-    static bool Shown(string path) { return Play.Find(path) != null; }
-
     [Fact]
     public void FirstStartWritesTheSaveShowsTheLogoThenTheTitle()
     {
         Play.Start();
         Play.Wait(0.1f);
-        Assert.True(Shown("LOGO"));
+        Assert.True(Play.Shown("LOGO"));
         foreach (string file in new[] { "GlobalData.xml", "account.xml", "account_orders.xml" })
             Assert.True(File.Exists(Path.Combine(Play.SaveDir, file)));
         Play.Wait(2.3f);
-        Assert.True(Shown("LOGO"));
+        Assert.True(Play.Shown("LOGO"));
         Play.Wait(0.3f);
-        Assert.False(Shown("LOGO"));
+        Assert.False(Play.Shown("LOGO"));
         Play.Wait(2f);
-        Assert.True(Shown("Title/Panel/NewGame"));
-        Assert.False(Shown("Title/Panel/Continue"));
+        Assert.True(Play.Shown("Title/Panel/NewGame"));
+        Assert.False(Play.Shown("Title/Panel/Continue"));
 
         Play.Start(saveDir: Play.SaveDir);
         Play.Wait(5f);
-        Assert.True(Shown("Title/Panel/Continue"));
+        Assert.True(Play.Shown("Title/Panel/Continue"));
     }
 
     [Fact]
@@ -34,7 +32,7 @@ public class BootTests
         Play.Start();
         Play.Wait(5f);
         Play.Do("click Title Setup");
-        Assert.True(Shown("Title/Setting"));
+        Assert.True(Play.Shown("Title/Setting"));
         Assert.Equal(125f, Play.Find("Title/Setting/Music/Slider").transform.localPosition.x);
         Assert.Equal(210f, Play.Find("Title/Setting/TextSpeed/Slider").transform.localPosition.x);
         Play.Do("click Title MusicOff", "click Title SEOff", "click Title DspTextFast");
@@ -43,7 +41,7 @@ public class BootTests
         Assert.Equal(210f, Play.Find("Title/Setting/Sound/Slider").transform.localPosition.x);
         Play.Do("click Title MusicOn", "click Title DspTextSlow", "click Title Back");
         Assert.True(Play.Core.aAudio.bMU);
-        Assert.True(Shown("Title/Panel"));
+        Assert.True(Play.Shown("Title/Panel"));
         Assert.Contains("<TextDspSpeed>0</TextDspSpeed>", File.ReadAllText(Path.Combine(Play.SaveDir, "GlobalData.xml")));
 
         Play.Start(saveDir: Play.SaveDir);
@@ -62,9 +60,9 @@ public class BootTests
         Play.Start(saveDir: dir);
         Play.Wait(5f);
         Play.Do("click Title/Panel/NewGame");
-        Assert.True(Shown("Title/ReplayNewGame"));
+        Assert.True(Play.Shown("Title/ReplayNewGame"));
         Play.Do("click Title CancleReNewGame");
-        Assert.True(Shown("Title/Panel/Continue"));
+        Assert.True(Play.Shown("Title/Panel/Continue"));
         Play.Do("click Title/Panel/Continue");
         Play.Wait(2f);
         Assert.True(Play.Seeking);
@@ -87,9 +85,9 @@ public class BootTests
         Play.Wait(5f);
         for (int i = 0; i < 20; i++) Play.Do("click Title RoomChocie 1", "click Title RoomChocie 2");
         Play.Do("click Title RoomChocie 3");
-        Assert.False(Shown("Title/RoomChoice"));
+        Assert.False(Play.Shown("Title/RoomChoice"));
         Play.Do("click Title RoomChocie 3");
-        Assert.True(Shown("Title/RoomChoice"));
+        Assert.True(Play.Shown("Title/RoomChoice"));
         Assert.Equal(22, Play.Get<UnityEngine.UI.Dropdown>("Title/RoomChoice/Room").options.Count);
         Assert.Equal("99", Play.Get<UnityEngine.UI.Dropdown>("Title/RoomChoice/SubRoom").options[7].text);
         Play.Do("set Title/RoomChoice/Room value 7", "click Title OnRoomChocie");

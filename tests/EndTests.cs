@@ -8,8 +8,6 @@ using Xunit;
 
 public class EndTests
 {
-    static bool Shown(string path) { return Play.Find(path) != null; }
-
     static string Printed(params string[] commands)
     {
         TextWriter saved = Console.Out;
@@ -34,25 +32,25 @@ public class EndTests
     public void TrialEndsAtRoomFourteenStageOneAndGoesBackToTheTitle()
     {
         ToTrialEnd();
-        Assert.True(Shown("GameOverTrial/DownApp"));
-        Assert.False(Shown("GameCtrl"));
+        Assert.True(Play.Shown("GameOverTrial/DownApp"));
+        Assert.False(Play.Shown("GameCtrl"));
         Assert.Equal(1, Play.Core.iRePlay);
         Assert.Contains("OpenURL fb://", Printed("click GameOverTrial BtnFBClick"));
         Assert.Contains("OpenURL sinaweibo://", Printed("click GameOverTrial BtnWEIBOClick"));
         Play.Do("click GameOverTrial ShowAD", "click GameOverTrial BtnTitleClick");
         Play.Wait(3f);
-        Assert.False(Shown("GameOverTrial"));
+        Assert.False(Play.Shown("GameOverTrial"));
         Assert.Single(Engine.Roots, r => r.name == "GlobalSetting");
-        Assert.True(Shown("Title/Panel/Continue"));
+        Assert.True(Play.Shown("Title/Panel/Continue"));
         Play.Do("click Title/Panel/Continue");
         Play.Wait(1f);
-        Assert.True(Shown("GameOverTrial"));
+        Assert.True(Play.Shown("GameOverTrial"));
         Assert.Equal(2, Play.Core.iRePlay);
         Play.Do("click GameOverTrial BtnCloseAppClick");
         Assert.True(Engine.QuitRequested);
 
         Play.Editor(14, 1);
-        Assert.True(Shown("GameOverTrial"));
+        Assert.True(Play.Shown("GameOverTrial"));
     }
 
     [Fact]
@@ -63,7 +61,7 @@ public class EndTests
         Play.Wait(1f);
         Play.Next();
         Play.Wait(0.5f);
-        Assert.True(Shown("GameOverTrial"));
+        Assert.True(Play.Shown("GameOverTrial"));
     }
 
     [Fact]
@@ -81,24 +79,24 @@ public class EndTests
         Play.Do("click Root/AppQuit ShowAD");
         Assert.Equal(0, LoadingAD.iLoadingADAndShowAD);
         Play.Do("click Root/AppQuit ReturnGame");
-        Assert.False(Shown("Root/AppQuit"));
+        Assert.False(Play.Shown("Root/AppQuit"));
         Assert.False(Play.Core.isShowApplicationWaitPopUp);
 
         Play.Do("key Escape");
         Play.Wait(0.1f);
         Play.Do("click Root/AppQuit GotoMainTitle");
         Play.Wait(3f);
-        Assert.True(Shown("Title/Panel"));
+        Assert.True(Play.Shown("Title/Panel"));
         Assert.True(File.Exists(Path.Combine(Play.SaveDir, "GlobalData.xml")));
         Assert.Equal(1, Play.Core.iRePlay);
 
         Play.Start();
         Play.Do("set GlobalSetting isShowApplicationWaitPopUp true");
         Play.Wait(3f);
-        Assert.False(Shown("LOGO"));
+        Assert.False(Play.Shown("LOGO"));
         Play.Do("set GlobalSetting isShowApplicationWaitPopUp false");
         Play.Wait(0.1f);
-        Assert.True(Shown("LOGO"));
+        Assert.True(Play.Shown("LOGO"));
 
         Play.Editor();
         Play.Do("key Escape");
@@ -119,35 +117,35 @@ public class EndTests
         Play.Start("Editor");
         Play.Do("set GlobalSetting RoomST 999");
         Play.Wait(0.2f);
-        Assert.True(Shown("Root/Loading/Loading"));
+        Assert.True(Play.Shown("Root/Loading/Loading"));
         Play.Wait(1f);
-        Assert.False(Shown("Root/Loading"));
+        Assert.False(Play.Shown("Root/Loading"));
 
         NewLoadingScreen();
-        Assert.True(Shown("Root/Loading/Ad"));
+        Assert.True(Play.Shown("Root/Loading/Ad"));
         Play.Wait(3f);
-        Assert.True(Shown("Root/Loading/Ad"));
+        Assert.True(Play.Shown("Root/Loading/Ad"));
         Play.Do("click Root/Loading/Ad/Skip");
         Play.Wait(0.1f);
-        Assert.False(Shown("Root/Loading"));
+        Assert.False(Play.Shown("Root/Loading"));
 
         NewLoadingScreen();
         Assert.StartsWith("休息一下", Play.Text("Root/Loading/AdWillShow/Text"));
         Play.Wait(1f);
-        Assert.True(Shown("Root/Loading"));
+        Assert.True(Play.Shown("Root/Loading"));
         Play.Wait(1.2f);
-        Assert.False(Shown("Root/Loading"));
+        Assert.False(Play.Shown("Root/Loading"));
         Assert.Equal(0, LoadingAD.iLoadingADAndShowAD);
 
         NewLoadingScreen();
-        Assert.True(Shown("Root/Loading/Ad"));
+        Assert.True(Play.Shown("Root/Loading/Ad"));
         Play.Do("click Root/Loading/Ad/ShowAD");
         Play.Wait(0.6f);
-        Assert.False(Shown("Root/Loading"));
+        Assert.False(Play.Shown("Root/Loading"));
 
         Play.Core.account.buy_like_game = 1;
         NewLoadingScreen();
-        Assert.True(Shown("Root/Loading/Loading"));
+        Assert.True(Play.Shown("Root/Loading/Loading"));
         Assert.Equal(0, LoadingAD.iLoadingADAndShowAD);
 
         Play.Core.account.buy_like_game = 0;
@@ -155,7 +153,7 @@ public class EndTests
         {
             Play.Do("set GlobalSetting TestLoadingAD " + mode.Item1);
             NewLoadingScreen();
-            Assert.True(Shown("Root/Loading/" + mode.Item2));
+            Assert.True(Play.Shown("Root/Loading/" + mode.Item2));
             Play.Wait(3f);
         }
     }
@@ -166,23 +164,23 @@ public class EndTests
         Play.Editor();
         Play.Do("scene IAP additive");
         Play.Wait(0.1f);
-        Assert.True(Shown("IAP/PayList/Cafe/Buy") && Shown("IAP/PayList/NoAds/Buy"));
-        Assert.True(Shown("Root/Seek"));
+        Assert.True(Play.Shown("IAP/PayList/Cafe/Buy") && Play.Shown("IAP/PayList/NoAds/Buy"));
+        Assert.True(Play.Shown("Root/Seek"));
         Play.Do("click IAP/PayList/Cafe/Buy");
         Assert.Contains("PurchasingUnavailable", Play.Text("IAP/Error/Text"));
         Assert.Equal(0, Play.Core.account.buy_1_cafe);
         Play.Do("click IAP show_Debug", "click IAP show_Debug", "click IAP show_Debug");
-        Assert.False(Shown("IAP/Debug"));
+        Assert.False(Play.Shown("IAP/Debug"));
         Play.Do("click IAP show_Debug");
         Assert.Contains("account_Orders", Play.Text("IAP/Debug/Text"));
         Play.Do("click IAP closeScene");
         Play.Wait(0.1f);
-        Assert.False(Shown("IAP"));
+        Assert.False(Play.Shown("IAP"));
 
         Play.Do("scene IAP additive");
         Play.Wait(0.1f);
         Assert.Equal(PurchaseProcessingResult.Complete, UnityPurchasing.AnswerPaidForTest(IAPManager.PRODUCT_ID_AH2_1_CAFE));
-        Assert.True(Shown("IAP/Thanks"));
+        Assert.True(Play.Shown("IAP/Thanks"));
         Assert.Contains("咖啡", Play.Text("IAP/Thanks/Text"));
         Assert.Equal(1, Play.Core.account.buy_1_cafe);
         Assert.Contains("1咖啡招待", File.ReadAllText(Path.Combine(Play.SaveDir, "account_orders.xml")));
@@ -190,14 +188,14 @@ public class EndTests
         Assert.Single(Play.Core.account_Orders.buy_order_list);
         Play.Do("click IAP closeScene", "scene IAP additive");
         Play.Wait(0.1f);
-        Assert.True(Shown("IAP/PayList/Cafe/Image_Thanks"));
-        Assert.False(Shown("IAP/PayList/Cafe/Image_Not_buy"));
-        Assert.True(Shown("IAP/PayList/NoAds/Image_Not_buy"));
+        Assert.True(Play.Shown("IAP/PayList/Cafe/Image_Thanks"));
+        Assert.False(Play.Shown("IAP/PayList/Cafe/Image_Not_buy"));
+        Assert.True(Play.Shown("IAP/PayList/NoAds/Image_Not_buy"));
         Play.Do("click IAP closeScene");
 
         NewLoadingScreen();
         NewLoadingScreen();
-        Assert.True(Shown("Root/Loading/Loading"));
+        Assert.True(Play.Shown("Root/Loading/Loading"));
 
         TextWriter saved = Console.Error;
         StringWriter log = new StringWriter();
@@ -214,21 +212,21 @@ public class EndTests
         Play.Wait(5f);
         Play.Do("scene GameOver");
         Play.Wait(0.5f);
-        Assert.True(Shown("GameOver/Step1"));
-        Assert.False(Shown("GameOver/Step2"));
+        Assert.True(Play.Shown("GameOver/Step1"));
+        Assert.False(Play.Shown("GameOver/Step2"));
         Play.Wait(2f);
-        Assert.False(Shown("GameOver/Step1"));
-        Assert.True(Shown("GameOver/Step2"));
+        Assert.False(Play.Shown("GameOver/Step1"));
+        Assert.True(Play.Shown("GameOver/Step2"));
         Play.Wait(1.8f);
         Assert.Equal(1f, Play.Get<CanvasGroup>("GameOver/Step2").alpha);
         Play.Wait(0.5f);
-        Assert.True(Shown("GameOver/Step3"));
+        Assert.True(Play.Shown("GameOver/Step3"));
         Play.Wait(6f);
-        Assert.True(Shown("GameOver/Step3"));
+        Assert.True(Play.Shown("GameOver/Step3"));
         Assert.Contains("OpenURL fb://", Printed("click GameOver BtnFBClick"));
         Play.Do("click GameOver BtnClickAD", "click GameOver BtnTitleClick");
         Play.Wait(5f);
-        Assert.True(Shown("Title/Panel"));
+        Assert.True(Play.Shown("Title/Panel"));
         Play.Do("click Title ExitGame");
         Assert.True(Engine.QuitRequested);
     }
@@ -258,7 +256,7 @@ public class EndTests
         Play.Do("click Root/Loading/Ad/Skip");
         Play.Wait(1.5f);
         Assert.True(Play.Seeking);
-        Assert.True(Shown("Root/Seek/Object/Chara_5"));
+        Assert.True(Play.Shown("Root/Seek/Object/Chara_5"));
     }
 
     [Fact]
@@ -266,11 +264,11 @@ public class EndTests
     {
         Play.Start("Logo");
         Play.Wait(2.5f);
-        Assert.True(Shown("Logo"));
+        Assert.True(Play.Shown("Logo"));
         Play.Wait(0.6f);
         Assert.DoesNotContain(Engine.Roots, r => r.name == "Logo");
-        Assert.True(Shown("GlobalSetting"));
+        Assert.True(Play.Shown("GlobalSetting"));
         Play.Wait(5f);
-        Assert.True(Shown("Title/Panel"));
+        Assert.True(Play.Shown("Title/Panel"));
     }
 }

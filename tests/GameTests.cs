@@ -7,8 +7,6 @@ public class GameTests
 {
     const string Games = "Root/TalkSys/Game/";
 
-    static bool Shown(string path) { return Play.Find(path) != null; }
-
     /// <summary>The editor with test-game mode: searching runs the game's test script.</summary>
     static void TestGame(string name)
     {
@@ -17,7 +15,7 @@ public class GameTests
         Play.Wait(1.5f);
         Play.Next();
         Play.Wait(0.5f);
-        Assert.True(Shown(Games + name));
+        Assert.True(Play.Shown(Games + name));
     }
 
     /// <summary>The newest message box's text.</summary>
@@ -54,7 +52,7 @@ public class GameTests
         Dial(game, 0, digits[0]);
         Play.Do("click " + Games + game + " Check");
         Play.Wait(2f);
-        Assert.False(Shown(Games + game));
+        Assert.False(Play.Shown(Games + game));
         Assert.StartsWith("遊戲完成", Play.Text("Root/TalkSys/Board/BG/Text"));
     }
 
@@ -64,17 +62,17 @@ public class GameTests
         TestGame("Game017");
         string pad = Games + "Game017";
         Play.Do("click " + pad + " Input 9", "click " + pad + " Input 4");
-        Assert.False(Shown(pad + "/Num5"));
+        Assert.False(Play.Shown(pad + "/Num5"));
         Assert.Equal("Pic/Common/e_num__9", Play.Get<UnityEngine.UI.Image>(pad + "/Num6").overrideSprite.name);
         Assert.Equal("Pic/Common/e_num__4", Play.Get<UnityEngine.UI.Image>(pad + "/Num7").overrideSprite.name);
         Play.Do("click " + pad + " Input 2", "click " + pad + " Input 8", "click " + pad + " Input 7", "click " + pad + " Check");
         Assert.Equal("Pic/Common/e_num__8", Play.Get<UnityEngine.UI.Image>(pad + "/Num7").overrideSprite.name);
         Assert.Equal("答案好像不對……", Message("Game017"));
         Play.Do("click " + pad + " Clear");
-        Assert.False(Shown(pad + "/Num7"));
+        Assert.False(Play.Shown(pad + "/Num7"));
         Play.Do("click " + pad + " Input 9", "click " + pad + " Input 4", "click " + pad + " Input 2", "click " + pad + " Input 7", "click " + pad + " Check");
         Play.Wait(2f);
-        Assert.False(Shown(pad));
+        Assert.False(Play.Shown(pad));
     }
 
     [Fact]
@@ -86,13 +84,13 @@ public class GameTests
         Play.Do("click Root/TalkSys/Click");
         Play.Wait(0.1f);
         Play.Do("click Root/TalkSys/Click");
-        for (int n = 0; n < 500 && !Shown(Games + "Game017"); n++) Engine.Frame();
+        for (int n = 0; n < 500 && !Play.Shown(Games + "Game017"); n++) Engine.Frame();
         Play.Do("set " + Games + "Game017 PassLong 12");
         Engine.Frame();
         Assert.Equal(8, Play.Get<Game017>(Games + "Game017").PassLong);
         Play.Do("click " + Games + "Game017 Input 5");
-        Assert.False(Shown(Games + "Game017/Num6"));
-        Assert.True(Shown(Games + "Game017/Num7"));
+        Assert.False(Play.Shown(Games + "Game017/Num6"));
+        Assert.True(Play.Shown(Games + "Game017/Num7"));
     }
 
     [Fact]
@@ -107,7 +105,7 @@ public class GameTests
         Assert.Equal(a, tiles[1].Num);
         Play.Do("click " + board + "/Close");
         Play.Wait(0.5f);
-        Assert.False(Shown(board));
+        Assert.False(Play.Shown(board));
         Assert.Equal(new[] { b, a }, Play.Core.CD.cG203.Take(2).Select(n => n.Num));
 
         Play.Next();
@@ -143,7 +141,7 @@ public class GameTests
         Assert.Equal("解開了！", Message("Game299"));
         Play.Do("click " + game + "/Close");
         Play.Wait(0.5f);
-        Assert.False(Shown(game));
+        Assert.False(Play.Shown(game));
     }
 
     static string TilePath(string game, int tile)
@@ -158,11 +156,11 @@ public class GameTests
     public void ClosingTheDoorsGameEndsItsScriptAndSearchingGoesOn()
     {
         RoomTests.PlayRoomOneToTheDoor();
-        Assert.True(Shown(Games + "Game017"));
+        Assert.True(Play.Shown(Games + "Game017"));
         Play.Do("click " + Games + "Game017/Close");
         Play.Wait(0.5f);
         Assert.True(Play.Seeking);
-        Assert.False(Shown("Root/TalkSys"));
+        Assert.False(Play.Shown("Root/TalkSys"));
         Assert.Equal(1, Play.Core.GD.RoomID);
     }
 }

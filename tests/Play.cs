@@ -29,6 +29,8 @@ static class Play
 
     public static GameObject Find(string path) { return Engine.Find(path, false); }
 
+    public static bool Shown(string path) { return Find(path) != null; }
+
     public static T Get<T>(string path) { return Engine.Find(path, true).GetComponent<T>(); }
 
     public static GlobalSetting Core { get { return GlobalSetting.core; } }

@@ -8,8 +8,6 @@ public class RoomTests
 {
     const string Board = "Root/TalkSys/Board/BG/Text";
 
-    static bool Shown(string path) { return Play.Find(path) != null; }
-
     static string Say() { return Play.Text(Board); }
 
     /// <summary>Clicks a room object, then reads the talk it starts (completed by a click).</summary>
@@ -19,7 +17,7 @@ public class RoomTests
         Play.Wait(1f);
         Play.Do("click Root/TalkSys/Click");
         Play.Wait(0.1f);
-        string said = Shown(Board) ? Say() : string.Empty;
+        string said = Play.Shown(Board) ? Say() : string.Empty;
         Play.TalkToSeek();
         return said;
     }
@@ -37,13 +35,13 @@ public class RoomTests
         Play.Wait(5f);
         Play.Do("click Title/Panel/NewGame");
         Play.Wait(0.2f);
-        Assert.True(Shown("Root/Loading/Loading/Chara"));
+        Assert.True(Play.Shown("Root/Loading/Loading/Chara"));
         Assert.Contains(Play.Text("Root/Loading/Loading/Name"), new[] { "陽介", "雅人", "管家", "小女孩" });
-        Assert.True(Shown("Root/BackGround"));
+        Assert.True(Play.Shown("Root/BackGround"));
         Play.Wait(1.2f);
-        Assert.False(Shown("Root/Loading"));
+        Assert.False(Play.Shown("Root/Loading"));
 
-        for (int n = 0; n < 1000 && (!Shown(Board) || Say().Length == 0); n++) Play.Wait(0.02f);
+        for (int n = 0; n < 1000 && (!Play.Shown(Board) || Say().Length == 0); n++) Play.Wait(0.02f);
         Assert.NotEqual("……這裡是哪裡？", Say());
         Play.Do("click Root/TalkSys/Click");
         Play.Wait(0.1f);
@@ -77,9 +75,9 @@ public class RoomTests
         Assert.Equal("插著枯萎的玫瑰。", Search("Item_108"));
         Assert.Equal("書桌的抽屜，上了鎖。", Search("Item_102"));
         Assert.StartsWith("書桌的抽屜？", Search("Chara_5"));
-        Assert.True(Shown("Root/Seek/Object/Chara_5"));
+        Assert.True(Play.Shown("Root/Seek/Object/Chara_5"));
         Assert.Equal("抽屜上了鎖，要用鑰匙才打得開。", Search("Item_102"));
-        Assert.False(Shown("Root/Seek/Object/Item_103"));
+        Assert.False(Play.Shown("Root/Seek/Object/Item_103"));
 
         UseItem(1);
         Assert.Equal("101", Play.Core.CD.iUsingItem);
@@ -87,15 +85,15 @@ public class RoomTests
         Assert.Equal("200", Play.Core.CD.iUsingItem);
         Assert.Equal(new[] { "200", "109" }, Play.Core.GD.ItemFlag.Select(f => f.ID));
         Assert.Equal("Pic/Item/109", Play.Get<UnityEngine.UI.Image>("Root/UserInterFace/Bag/Panel/Item1").sprite.name);
-        Assert.True(Shown("Root/Seek/Object/Item_103"));
+        Assert.True(Play.Shown("Root/Seek/Object/Item_103"));
 
         Play.Do("click Root/Seek/Object/Item_105");
         Play.Wait(0.5f);
         Assert.Equal(1, Play.Core.GD.SubRoomID);
-        Assert.False(Shown("Root/Seek/Object/Item_105"));
+        Assert.False(Play.Shown("Root/Seek/Object/Item_105"));
         Play.Do("click Root/Seek/Object/Item_106");
         Play.Wait(0.5f);
-        Assert.True(Shown("Root/Seek/Object/Item_105"));
+        Assert.True(Play.Shown("Root/Seek/Object/Item_105"));
     }
 
     [Fact]
@@ -105,7 +103,7 @@ public class RoomTests
         Assert.Equal("小鑰匙", Play.Text("Root/UserInterFace/Item_Info/Name"));
         Play.Do("click Root/UserInterFace/Item_Info");
         Play.Wait(0.1f);
-        Assert.False(Shown("Root/UserInterFace/Item_Info"));
+        Assert.False(Play.Shown("Root/UserInterFace/Item_Info"));
         Transform panel = Play.Find("Root/UserInterFace/Bag/Panel").transform;
         Play.Slot(0);
         Assert.Equal(0f, panel.localPosition.y);
@@ -139,13 +137,13 @@ public class RoomTests
         Assert.Equal("  3  /  3  ", Play.Text("Root/UserInterFace/Notebook/Page"));
         Assert.Contains("note 5", Play.Text("Root/UserInterFace/Notebook/Left"));
         Assert.Equal(string.Empty, Play.Text("Root/UserInterFace/Notebook/Right"));
-        Assert.False(Shown("Root/UserInterFace/Notebook/Next"));
+        Assert.False(Play.Shown("Root/UserInterFace/Notebook/Next"));
         Play.Do("click Root/UserInterFace/Notebook/Prev");
         Assert.Contains("note 3", Play.Text("Root/UserInterFace/Notebook/Left"));
-        Assert.True(Shown("Root/UserInterFace/Notebook/Next") && Shown("Root/UserInterFace/Notebook/First"));
+        Assert.True(Play.Shown("Root/UserInterFace/Notebook/Next") && Play.Shown("Root/UserInterFace/Notebook/First"));
         Play.Do("click Root/UserInterFace/Notebook/First");
         Assert.Equal("  1  /  3  ", Play.Text("Root/UserInterFace/Notebook/Page"));
-        Assert.False(Shown("Root/UserInterFace/Notebook/Prev"));
+        Assert.False(Play.Shown("Root/UserInterFace/Notebook/Prev"));
         Play.Do("click Root/UserInterFace/Notebook/Next", "click Root/UserInterFace/Notebook/Last");
         Assert.Equal("  3  /  3  ", Play.Text("Root/UserInterFace/Notebook/Page"));
         Assert.Matches(@"\d{4}/\d\d/\d\d \d\d:\d\d:\d\d", Play.Core.GD.Notebook[0].noteTimestamp);
@@ -166,7 +164,7 @@ public class RoomTests
         Assert.Equal("頭好痛……\n我怎麼會在飯店的房間裡？", Play.Text("Root/TalkReview/List/Content/TalkReviewItem_4/Talk"));
         Play.Do("click Root/TalkReview/Close");
         Play.Wait(0.1f);
-        Assert.False(Shown("Root/TalkReview"));
+        Assert.False(Play.Shown("Root/TalkReview"));
     }
 
     [Fact]
@@ -174,17 +172,17 @@ public class RoomTests
     {
         Play.NewGameToSeek();
         Play.Do("click Root/UserInterFace/Menu");
-        Assert.True(Shown("Root/UserInterFace/MenuPanel"));
+        Assert.True(Play.Shown("Root/UserInterFace/MenuPanel"));
         Play.Do("click Root/UserInterFace DspTextFast", "click Root/UserInterFace SEOff");
         Assert.Equal(300f, Play.Find("Root/UserInterFace/MenuPanel/TextSpeed/Slider").transform.localPosition.x);
         Assert.Equal(2, Play.Core.GD.TextDspSpeed);
         Assert.False(Play.Core.aAudio.bSE);
         Play.Do("click Root/UserInterFace/Menu");
-        Assert.False(Shown("Root/UserInterFace/MenuPanel"));
+        Assert.False(Play.Shown("Root/UserInterFace/MenuPanel"));
         Play.Do("click Root/UserInterFace/Menu", "click Root/UserInterFace GotoMainTitle");
         Play.Wait(3f);
-        Assert.True(Shown("Title/Panel/Continue"));
-        Assert.False(Shown("Root/UserInterFace"));
+        Assert.True(Play.Shown("Title/Panel/Continue"));
+        Assert.False(Play.Shown("Root/UserInterFace"));
         Assert.Contains("<TextDspSpeed>2</TextDspSpeed>", File.ReadAllText(Path.Combine(Play.SaveDir, "GlobalData.xml")));
     }
 
@@ -212,9 +210,9 @@ public class RoomTests
         Assert.Equal("密碼鎖打開了。", Say());
         Play.Next();
         Assert.Equal(2, Play.Core.GD.RoomID);
-        Assert.True(Shown("Root/Loading"));
+        Assert.True(Play.Shown("Root/Loading"));
         Assert.Contains("<RoomID>2</RoomID>", File.ReadAllText(Path.Combine(Play.SaveDir, "account.xml")));
-        Assert.True(Shown("Root/Seek/Object/Item_201"));
+        Assert.True(Play.Shown("Root/Seek/Object/Item_201"));
 
         Play.Start(saveDir: Play.SaveDir);
         Play.Wait(5f);
