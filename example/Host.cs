@@ -59,12 +59,17 @@ public static class Host
     }
 
     /// <summary>Pointer down and up handlers, then the Button's listeners; or, with a method
-    /// name, that public method of the object's components.</summary>
+    /// name, that public method of the object's components (but for GlobalSetting's orders).</summary>
     static void Click(string[] rest, TextWriter output)
     {
         GameObject go = Need(rest[0]);
         if (rest.Length > 1)
         {
+            if (go.GetComponent<GlobalSetting>() != null && (rest[1] == "newOrder" || rest[1] == "renewOrder"))
+            {
+                output.WriteLine("refused: an order is recorded only from the store's answer");
+                return;
+            }
             if (!Engine.Invoke(go, rest[1], rest.Skip(2).ToArray())) output.WriteLine("no method " + rest[1] + " with " + (rest.Length - 2) + " arguments on " + rest[0]);
             return;
         }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's runtime services: Time (simulated, 0.02 s a frame), Input (keys the host
-// presses), Application, Screen, Debug (to standard error), Random (seeded, repeatable),
+// presses), Application, Screen, Debug (to standard error), Random (seeded anew at each start),
 // Resources (src/Resources: text, plain-form prefabs, blank art), coroutines, audio, cameras,
 // canvases and physics (there is no 3D physics here: a raycast finds nothing).
 using System;
@@ -87,13 +87,13 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random random = new System.Random(1);
+        static System.Random random = new System.Random();
 
         public static float value { get { return (float)random.NextDouble(); } }
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
         public static float Range(float min, float max) { return min + (max - min) * value; }
 
-        internal static void Reset() { random = new System.Random(1); }
+        internal static void Reset() { random = new System.Random(); }
     }
 
     // ------------------------------------------------------------------ assets
@@ -118,8 +118,9 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         /// <summary>A .txt or .csv file is a TextAsset, a .prefab a prefab asset; a Sprite,
-        /// Texture or AudioClip asked for by type is a blank placeholder named after its path.
-        /// Anything else missing is null.</summary>
+        /// Texture or AudioClip asked for by type is a blank placeholder named after its path, and
+        /// so is art loaded without a type (a Texture2D, as Unity answers the texture there: cast
+        /// to another type, such as an AudioClip, it is null). Anything else missing is null.</summary>
         public static Object Load(string path, Type type)
         {
             string file = Path.Combine(Engine.ResourcesFolder, path);
@@ -133,7 +134,7 @@ namespace UnityEngine
                 return asset;
             }
             if (type == typeof(Sprite)) return new Sprite { name = path };
-            if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D { name = path };
+            if (type == typeof(Texture) || type == typeof(Texture2D) || type == typeof(Object)) return new Texture2D { name = path };
             if (type == typeof(AudioClip)) return new AudioClip { name = path };
             return null;
         }

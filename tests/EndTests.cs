@@ -169,6 +169,9 @@ public class EndTests
         Play.Do("click IAP/PayList/Cafe/Buy");
         Assert.Contains("PurchasingUnavailable", Play.Text("IAP/Error/Text"));
         Assert.Equal(0, Play.Core.account.buy_1_cafe);
+        Assert.StartsWith("refused", Play.Do("click GlobalSetting newOrder X1 " + IAPManager.PRODUCT_ID_AH2_NO_ADS, "click GlobalSetting renewOrder X2 " + IAPManager.PRODUCT_ID_AH2_NO_ADS));
+        Assert.Equal(0, Play.Core.account.buy_no_ads);
+        Assert.Empty(Play.Core.account_Orders.buy_order_list);
         Play.Do("click IAP show_Debug", "click IAP show_Debug", "click IAP show_Debug");
         Assert.False(Play.Shown("IAP/Debug"));
         Play.Do("click IAP show_Debug");

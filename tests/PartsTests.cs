@@ -21,6 +21,8 @@ public class PartsTests
         string name = Play.Text("Loading/Name");
         string[] row = GT.ReadFile("TextFile/Text/Chara").Array.First(r => r[1] == name);
         Assert.Equal(row[2], Play.Text("Loading/History"));
+        Assert.Equal("Pic/Chara/" + row[0], Play.Get<RawImage>("Loading/Chara").texture.name);
+        Assert.StartsWith("Pic/BG/BG", Play.Get<RawImage>("Loading/BG").texture.name);
         float half = Play.Get<CanvasGroup>("Loading").alpha;
         Assert.InRange(half, 0.5f, 0.99f);
         Play.Wait(0.6f);
@@ -33,7 +35,8 @@ public class PartsTests
     {
         Booted();
         Play.Do("spawn Prefab/TalkChara", "click TalkChara SetChara MID 3", "click TalkChara SetChara TOP 2");
-        Assert.NotNull(Play.Find("TalkChara/Middle"));
+        Assert.Equal("Pic/Chara/3", Play.Get<RawImage>("TalkChara/Middle").texture.name);
+        Assert.True(Play.Shown("TalkChara/Middle"));
         Assert.Null(Play.Find("TalkChara/Left"));
         Assert.Null(Play.Find("TalkChara/Right"));
         Play.Do("click TalkChara DelChara MID");
