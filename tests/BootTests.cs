@@ -97,6 +97,20 @@ public class BootTests
     }
 
     [Fact]
+    public void HiddenRoomPickerBuildsARoomWithNoStoryAndSearches()
+    {
+        Play.Start();
+        Play.Wait(5f);
+        Play.PickRoom(1, 0);
+        Play.Wait(3f);
+        Assert.Equal(8, Play.Core.GD.RoomID);
+        Assert.True(Play.Seeking);
+        Assert.Equal("Pic/BG/BG_08_00", Play.Get<UnityEngine.UI.Image>("Root/BackGround/BG").sprite.name);
+        Assert.Equal("Pic/Item/Item_200", Play.Get<UnityEngine.UI.Image>("Root/UserInterFace/Bag/Using").sprite.name);
+        Assert.False(Play.Shown("Root/Loading"));
+    }
+
+    [Fact]
     public void SaveRules()
     {
         Play.Start();

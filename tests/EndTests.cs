@@ -22,9 +22,7 @@ public class EndTests
     {
         Play.Start();
         Play.Wait(5f);
-        for (int i = 0; i < 20; i++) Play.Do("click Title RoomChocie 1", "click Title RoomChocie 2");
-        Play.Do("click Title RoomChocie 3", "click Title RoomChocie 3");
-        Play.Do("set Title/RoomChoice/Room value 11", "set Title/RoomChoice/SubRoom value 1", "click Title OnRoomChocie");
+        Play.PickRoom(11, 1);
         Play.Wait(1f);
     }
 

@@ -75,6 +75,15 @@ static class Play
         Wait(1.5f);
     }
 
+    /// <summary>From the title: opens the hidden room picker and starts the room and stage at
+    /// those places in its lists.</summary>
+    public static void PickRoom(int room, int stage)
+    {
+        for (int i = 0; i < 20; i++) Do("click Title RoomChocie 1", "click Title RoomChocie 2");
+        Do("click Title RoomChocie 3", "click Title RoomChocie 3");
+        Do("set Title/RoomChoice/Room value " + room, "set Title/RoomChoice/SubRoom value " + stage, "click Title OnRoomChocie");
+    }
+
     /// <summary>Presses and releases a bag slot (0 opens and closes the bag, 1 to 4 pick an item).</summary>
     public static void Slot(int slot, float hold = 0f)
     {
