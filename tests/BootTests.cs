@@ -31,24 +31,24 @@ public class BootTests
     {
         Play.Start();
         Play.Wait(5f);
-        Play.Do("click Title Setup");
+        Play.Do("click Title/Panel/Setup");
         Assert.True(Play.Shown("Title/Setting"));
         Assert.Equal(125f, Play.Find("Title/Setting/Music/Slider").transform.localPosition.x);
         Assert.Equal(210f, Play.Find("Title/Setting/TextSpeed/Slider").transform.localPosition.x);
-        Play.Do("click Title MusicOff", "click Title SEOff", "click Title DspTextFast");
+        Play.Do("click Title/Setting/Music/Off", "click Title/Setting/Sound/Off", "click Title/Setting/TextSpeed/Fast");
         Assert.False(Play.Core.aAudio.bMU);
         Assert.False(Play.Core.aAudio.bSE);
         Assert.Equal(210f, Play.Find("Title/Setting/Sound/Slider").transform.localPosition.x);
-        Play.Do("click Title MusicOn", "click Title DspTextSlow", "click Title Back");
+        Play.Do("click Title/Setting/Music/On", "click Title/Setting/TextSpeed/Slow", "click Title/Setting/Back");
         Assert.True(Play.Core.aAudio.bMU);
         Assert.True(Play.Shown("Title/Panel"));
         Assert.Contains("<TextDspSpeed>0</TextDspSpeed>", File.ReadAllText(Path.Combine(Play.SaveDir, "GlobalData.xml")));
 
         Play.Start(saveDir: Play.SaveDir);
         Play.Wait(5f);
-        Play.Do("click Title Setup");
+        Play.Do("click Title/Panel/Setup");
         Assert.Equal(125f, Play.Find("Title/Setting/TextSpeed/Slider").transform.localPosition.x);
-        Play.Do("click Title ExitGame");
+        Play.Do("click Title/Setting/ExitGame");
         Assert.True(Engine.QuitRequested);
     }
 
@@ -61,7 +61,7 @@ public class BootTests
         Play.Wait(5f);
         Play.Do("click Title/Panel/NewGame");
         Assert.True(Play.Shown("Title/ReplayNewGame"));
-        Play.Do("click Title CancleReNewGame");
+        Play.Do("click Title/ReplayNewGame/Cancel");
         Assert.True(Play.Shown("Title/Panel/Continue"));
         Play.Do("click Title/Panel/Continue");
         Play.Wait(2f);
@@ -71,7 +71,7 @@ public class BootTests
 
         Play.Start(saveDir: dir);
         Play.Wait(5f);
-        Play.Do("click Title/Panel/NewGame", "click Title OkReNewGame");
+        Play.Do("click Title/Panel/NewGame", "click Title/ReplayNewGame/Ok");
         Play.Wait(2f);
         Assert.Equal(0, Play.Core.GD.RoomST);
         Assert.Equal(0, Play.Core.GD.Flag[Play.Core.GD.FindFlag("F1")].ST);
@@ -83,14 +83,14 @@ public class BootTests
     {
         Play.Start();
         Play.Wait(5f);
-        for (int i = 0; i < 20; i++) Play.Do("click Title RoomChocie 1", "click Title RoomChocie 2");
-        Play.Do("click Title RoomChocie 3");
+        for (int i = 0; i < 20; i++) Play.Do("click Title/Hidden1", "click Title/Hidden2");
+        Play.Do("click Title/Hidden3");
         Assert.False(Play.Shown("Title/RoomChoice"));
-        Play.Do("click Title RoomChocie 3");
+        Play.Do("click Title/Hidden3");
         Assert.True(Play.Shown("Title/RoomChoice"));
         Assert.Equal(22, Play.Get<UnityEngine.UI.Dropdown>("Title/RoomChoice/Room").options.Count);
         Assert.Equal("99", Play.Get<UnityEngine.UI.Dropdown>("Title/RoomChoice/SubRoom").options[7].text);
-        Play.Do("set Title/RoomChoice/Room value 7", "click Title OnRoomChocie");
+        Play.Do("set Title/RoomChoice/Room value 7", "click Title/RoomChoice/Start");
         Play.Wait(5f);
         Assert.Equal(2, Play.Core.GD.RoomID);
         Assert.Contains("圖書館", Play.Text("Root/TalkSys/Board/BG/Text"));

@@ -33,9 +33,9 @@ public class EndTests
         Assert.True(Play.Shown("GameOverTrial/DownApp"));
         Assert.False(Play.Shown("GameCtrl"));
         Assert.Equal(1, Play.Core.iRePlay);
-        Assert.Contains("OpenURL fb://", Printed("click GameOverTrial BtnFBClick"));
-        Assert.Contains("OpenURL sinaweibo://", Printed("click GameOverTrial BtnWEIBOClick"));
-        Play.Do("click GameOverTrial ShowAD", "click GameOverTrial BtnTitleClick");
+        Assert.Contains("OpenURL fb://", Printed("click GameOverTrial/FB"));
+        Assert.Contains("OpenURL sinaweibo://", Printed("click GameOverTrial/WEIBO"));
+        Play.Do("click GameOverTrial/RewardedAD", "click GameOverTrial/Title");
         Play.Wait(3f);
         Assert.False(Play.Shown("GameOverTrial"));
         Assert.Single(Engine.Roots, r => r.name == "GlobalSetting");
@@ -44,7 +44,7 @@ public class EndTests
         Play.Wait(1f);
         Assert.True(Play.Shown("GameOverTrial"));
         Assert.Equal(2, Play.Core.iRePlay);
-        Play.Do("click GameOverTrial BtnCloseAppClick");
+        Play.Do("click GameOverTrial/CloseApp");
         Assert.True(Engine.QuitRequested);
 
         Play.Editor(14, 1);
@@ -71,18 +71,18 @@ public class EndTests
         Play.Do("key Escape");
         Play.Wait(0.1f);
         Assert.Single(Play.Find("Root").GetComponentsInChildren<AppQuit>());
-        Assert.Contains("OpenURL fb://", Printed("click Root/AppQuit BtnFBClick"));
-        Assert.Contains("OpenURL sinaweibo://", Printed("click Root/AppQuit BtnWEIBOClick"));
+        Assert.Contains("OpenURL fb://", Printed("click Root/AppQuit/FB"));
+        Assert.Contains("OpenURL sinaweibo://", Printed("click Root/AppQuit/WEIBO"));
         LoadingAD.iLoadingADAndShowAD = 1;
-        Play.Do("click Root/AppQuit ShowAD");
+        Play.Do("click Root/AppQuit/ShowAD");
         Assert.Equal(0, LoadingAD.iLoadingADAndShowAD);
-        Play.Do("click Root/AppQuit ReturnGame");
+        Play.Do("click Root/AppQuit/ReturnGame");
         Assert.False(Play.Shown("Root/AppQuit"));
         Assert.False(Play.Core.isShowApplicationWaitPopUp);
 
         Play.Do("key Escape");
         Play.Wait(0.1f);
-        Play.Do("click Root/AppQuit GotoMainTitle");
+        Play.Do("click Root/AppQuit/GotoMainTitle");
         Play.Wait(3f);
         Assert.True(Play.Shown("Title/Panel"));
         Assert.True(File.Exists(Path.Combine(Play.SaveDir, "GlobalData.xml")));
@@ -99,7 +99,7 @@ public class EndTests
         Play.Editor();
         Play.Do("key Escape");
         Play.Wait(0.1f);
-        Play.Do("click Root/AppQuit ExitGame");
+        Play.Do("click Root/AppQuit/ExitGame");
         Assert.True(Engine.QuitRequested);
     }
 
@@ -170,11 +170,11 @@ public class EndTests
         Assert.StartsWith("refused", Play.Do("click GlobalSetting newOrder X1 " + IAPManager.PRODUCT_ID_AH2_NO_ADS, "click GlobalSetting renewOrder X2 " + IAPManager.PRODUCT_ID_AH2_NO_ADS));
         Assert.Equal(0, Play.Core.account.buy_no_ads);
         Assert.Empty(Play.Core.account_Orders.buy_order_list);
-        Play.Do("click IAP show_Debug", "click IAP show_Debug", "click IAP show_Debug");
+        Play.Do("click IAP/ShowDebug", "click IAP/ShowDebug", "click IAP/ShowDebug");
         Assert.False(Play.Shown("IAP/Debug"));
-        Play.Do("click IAP show_Debug");
+        Play.Do("click IAP/ShowDebug");
         Assert.Contains("account_Orders", Play.Text("IAP/Debug/Text"));
-        Play.Do("click IAP closeScene");
+        Play.Do("click IAP/Close");
         Play.Wait(0.1f);
         Assert.False(Play.Shown("IAP"));
 
@@ -187,12 +187,12 @@ public class EndTests
         Assert.Contains("1咖啡招待", File.ReadAllText(Path.Combine(Play.SaveDir, "account_orders.xml")));
         UnityPurchasing.AnswerPaidForTest(IAPManager.PRODUCT_ID_AH2_1_CAFE);
         Assert.Single(Play.Core.account_Orders.buy_order_list);
-        Play.Do("click IAP closeScene", "scene IAP additive");
+        Play.Do("click IAP/Close", "scene IAP additive");
         Play.Wait(0.1f);
         Assert.True(Play.Shown("IAP/PayList/Cafe/Image_Thanks"));
         Assert.False(Play.Shown("IAP/PayList/Cafe/Image_Not_buy"));
         Assert.True(Play.Shown("IAP/PayList/NoAds/Image_Not_buy"));
-        Play.Do("click IAP closeScene");
+        Play.Do("click IAP/Close");
 
         NewLoadingScreen();
         NewLoadingScreen();
@@ -224,11 +224,11 @@ public class EndTests
         Assert.True(Play.Shown("GameOver/Step3"));
         Play.Wait(6f);
         Assert.True(Play.Shown("GameOver/Step3"));
-        Assert.Contains("OpenURL fb://", Printed("click GameOver BtnFBClick"));
-        Play.Do("click GameOver BtnClickAD", "click GameOver BtnTitleClick");
+        Assert.Contains("OpenURL fb://", Printed("click GameOver/Step3/FB"));
+        Play.Do("click GameOver/Step3/AD", "click GameOver/Step3/Title");
         Play.Wait(5f);
         Assert.True(Play.Shown("Title/Panel"));
-        Play.Do("click Title ExitGame");
+        Play.Do("click Title/Panel/Setup", "click Title/Setting/ExitGame");
         Assert.True(Engine.QuitRequested);
     }
 

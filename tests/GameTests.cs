@@ -24,7 +24,7 @@ public class GameTests
     static void Dial(string game, int slot, int value)
     {
         global::Slot s = Play.Get<global::Slot>(Games + game + "/Slot" + slot);
-        for (int n = 0; n < 26 && s.GetNum() != value; n++) Play.Do("click " + Games + game + "/Slot" + slot + (value > s.GetNum() ? " ClickUp" : " ClickDown"));
+        for (int n = 0; n < 26 && s.GetNum() != value; n++) Play.Do("click " + Games + game + "/Slot" + slot + (value > s.GetNum() ? "/Up" : "/Down"));
     }
 
     [Theory]
@@ -43,14 +43,14 @@ public class GameTests
         TestGame(game);
         global::Slot first = Play.Get<global::Slot>(Games + game + "/Slot0");
         int start = first.GetNum();
-        Play.Do("click " + Games + game + "/Slot0 ClickDown");
+        Play.Do("click " + Games + game + "/Slot0/Down");
         Assert.Equal((start + first.iMax - 1) % first.iMax, first.GetNum());
         Dial(game, 0, (digits[0] + 1) % first.iMax);
         for (int i = 1; i < digits.Length; i++) Dial(game, i, digits[i]);
-        Play.Do("click " + Games + game + " Check");
+        Play.Do("click " + Games + game + "/Check");
         Assert.Equal("答案好像不對……", Message(game));
         Dial(game, 0, digits[0]);
-        Play.Do("click " + Games + game + " Check");
+        Play.Do("click " + Games + game + "/Check");
         Play.Wait(2f);
         Assert.False(Play.Shown(Games + game));
         Assert.StartsWith("遊戲完成", Play.Text("Root/TalkSys/Board/BG/Text"));
@@ -61,16 +61,16 @@ public class GameTests
     {
         TestGame("Game017");
         string pad = Games + "Game017";
-        Play.Do("click " + pad + " Input 9", "click " + pad + " Input 4");
+        Play.Do("click " + pad + "/Key9", "click " + pad + "/Key4");
         Assert.False(Play.Shown(pad + "/Num5"));
         Assert.Equal("Pic/Common/e_num__9", Play.Get<UnityEngine.UI.Image>(pad + "/Num6").overrideSprite.name);
         Assert.Equal("Pic/Common/e_num__4", Play.Get<UnityEngine.UI.Image>(pad + "/Num7").overrideSprite.name);
-        Play.Do("click " + pad + " Input 2", "click " + pad + " Input 8", "click " + pad + " Input 7", "click " + pad + " Check");
+        Play.Do("click " + pad + "/Key2", "click " + pad + "/Key8", "click " + pad + "/Key7", "click " + pad + "/Check");
         Assert.Equal("Pic/Common/e_num__8", Play.Get<UnityEngine.UI.Image>(pad + "/Num7").overrideSprite.name);
         Assert.Equal("答案好像不對……", Message("Game017"));
-        Play.Do("click " + pad + " Clear");
+        Play.Do("click " + pad + "/Clear");
         Assert.False(Play.Shown(pad + "/Num7"));
-        Play.Do("click " + pad + " Input 9", "click " + pad + " Input 4", "click " + pad + " Input 2", "click " + pad + " Input 7", "click " + pad + " Check");
+        Play.Do("click " + pad + "/Key9", "click " + pad + "/Key4", "click " + pad + "/Key2", "click " + pad + "/Key7", "click " + pad + "/Check");
         Play.Wait(2f);
         Assert.False(Play.Shown(pad));
     }
@@ -88,7 +88,7 @@ public class GameTests
         Play.Do("set " + Games + "Game017 PassLong 12");
         Engine.Frame();
         Assert.Equal(8, Play.Get<Game017>(Games + "Game017").PassLong);
-        Play.Do("click " + Games + "Game017 Input 5");
+        Play.Do("click " + Games + "Game017/Key5");
         Assert.False(Play.Shown(Games + "Game017/Num6"));
         Assert.True(Play.Shown(Games + "Game017/Num7"));
     }
@@ -100,7 +100,7 @@ public class GameTests
         string board = Games + "Game203";
         Game203.Nod[] tiles = Play.Get<Game203>(board).GetAns();
         int a = tiles[0].Num, b = tiles[1].Num;
-        Play.Do("click " + board + " Click 0", "click " + board + " Click 1");
+        Play.Do("click " + board + "/Pic0", "click " + board + "/Pic1");
         Assert.Equal(b, tiles[0].Num);
         Assert.Equal(a, tiles[1].Num);
         Play.Do("click " + board + "/Close");
@@ -115,11 +115,11 @@ public class GameTests
         for (int i = 0; i < 15; i++)
         {
             int at = System.Array.FindIndex(tiles, n => n.Num == i);
-            if (at != i) Play.Do("click " + board + " Click " + i, "click " + board + " Click " + at);
+            if (at != i) Play.Do("click " + board + "/Pic" + i, "click " + board + "/Pic" + at);
         }
         Assert.Equal("解開了！", Message("Game203"));
         Assert.Equal(1, Play.Core.GD.Flag[Play.Core.GD.FindFlag("Game203")].ST);
-        Play.Do("click " + board + "/MsgBox/BG/MsgBox_OK", "click " + board + " Click 3");
+        Play.Do("click " + board + "/MsgBox/BG/MsgBox_OK", "click " + board + "/Pic3");
         Assert.Equal("這個已經解開了。", Message("Game203"));
     }
 

@@ -17,11 +17,14 @@ static class Play
         LoadingAD.iLoadingADAndShowAD = 0;
     }
 
-    /// <summary>Runs host commands; returns what they printed.</summary>
+    /// <summary>Runs host commands; returns what they printed. A command that finds nothing to
+    /// press or call fails the test.</summary>
     public static string Do(params string[] commands)
     {
         StringWriter output = new StringWriter();
         foreach (string command in commands) Host.Run(command, output);
+        if (System.Text.RegularExpressions.Regex.IsMatch(output.ToString(), "^(error: |nothing to press|no method)", System.Text.RegularExpressions.RegexOptions.Multiline))
+            throw new Xunit.Sdk.XunitException(string.Join("; ", commands) + " -> " + output);
         return output.ToString();
     }
 
@@ -71,7 +74,7 @@ static class Play
     {
         Do("click Root/TalkSys/Click");
         Wait(0.1f);
-        Do("click Root/TalkSys/Click");
+        if (Shown("Root/TalkSys/Click")) Do("click Root/TalkSys/Click");
         Wait(1.5f);
     }
 
@@ -79,9 +82,9 @@ static class Play
     /// those places in its lists.</summary>
     public static void PickRoom(int room, int stage)
     {
-        for (int i = 0; i < 20; i++) Do("click Title RoomChocie 1", "click Title RoomChocie 2");
-        Do("click Title RoomChocie 3", "click Title RoomChocie 3");
-        Do("set Title/RoomChoice/Room value " + room, "set Title/RoomChoice/SubRoom value " + stage, "click Title OnRoomChocie");
+        for (int i = 0; i < 20; i++) Do("click Title/Hidden1", "click Title/Hidden2");
+        Do("click Title/Hidden3", "click Title/Hidden3");
+        Do("set Title/RoomChoice/Room value " + room, "set Title/RoomChoice/SubRoom value " + stage, "click Title/RoomChoice/Start");
     }
 
     /// <summary>Presses and releases a bag slot (0 opens and closes the bag, 1 to 4 pick an item).</summary>

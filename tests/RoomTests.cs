@@ -173,13 +173,13 @@ public class RoomTests
         Play.NewGameToSeek();
         Play.Do("click Root/UserInterFace/Menu");
         Assert.True(Play.Shown("Root/UserInterFace/MenuPanel"));
-        Play.Do("click Root/UserInterFace DspTextFast", "click Root/UserInterFace SEOff");
+        Play.Do("click Root/UserInterFace/MenuPanel/TextSpeed/Fast", "click Root/UserInterFace/MenuPanel/Sound/Off");
         Assert.Equal(300f, Play.Find("Root/UserInterFace/MenuPanel/TextSpeed/Slider").transform.localPosition.x);
         Assert.Equal(2, Play.Core.GD.TextDspSpeed);
         Assert.False(Play.Core.aAudio.bSE);
         Play.Do("click Root/UserInterFace/Menu");
         Assert.False(Play.Shown("Root/UserInterFace/MenuPanel"));
-        Play.Do("click Root/UserInterFace/Menu", "click Root/UserInterFace GotoMainTitle");
+        Play.Do("click Root/UserInterFace/Menu", "click Root/UserInterFace/MenuPanel/GotoMainTitle");
         Play.Wait(3f);
         Assert.True(Play.Shown("Title/Panel/Continue"));
         Assert.False(Play.Shown("Root/UserInterFace"));
@@ -204,8 +204,8 @@ public class RoomTests
     public void ChangeRoomSavesLoadsRoomTwoAndContinueResumesThere()
     {
         PlayRoomOneToTheDoor();
-        foreach (string digit in new[] { "9", "4", "2", "7" }) Play.Do("click Root/TalkSys/Game/Game017 Input " + digit);
-        Play.Do("click Root/TalkSys/Game/Game017 Check");
+        foreach (string digit in new[] { "9", "4", "2", "7" }) Play.Do("click Root/TalkSys/Game/Game017/Key" + digit);
+        Play.Do("click Root/TalkSys/Game/Game017/Check");
         Play.Wait(1f);
         Assert.Equal("密碼鎖打開了。", Say());
         Play.Next();
