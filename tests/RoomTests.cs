@@ -131,7 +131,8 @@ public class RoomTests
         Assert.Equal("  1  /  1  ", Play.Text("Root/UserInterFace/Notebook/Page"));
         Assert.Contains("309號房", Play.Text("Root/UserInterFace/Notebook/Left"));
         Assert.Contains("雅人學長", Play.Text("Root/UserInterFace/Notebook/Right"));
-        Play.Do("click Root/UserInterFace/Note");
+        Play.Do("click Root/UserInterFace/Notebook/Close");
+        Assert.False(Play.Shown("Root/UserInterFace/Notebook"));
         for (int i = 3; i <= 5; i++) Play.Core.GD.AddNote("note " + i, "text");
         Play.Do("click Root/UserInterFace/Note");
         Assert.Equal("  3  /  3  ", Play.Text("Root/UserInterFace/Notebook/Page"));
