@@ -1,6 +1,7 @@
 // Plays the game as the host does (Host.Start, Host.Run), with its saves in a fresh folder.
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -23,7 +24,7 @@ static class Play
     {
         StringWriter output = new StringWriter();
         foreach (string command in commands) Host.Run(command, output);
-        if (System.Text.RegularExpressions.Regex.IsMatch(output.ToString(), "^(error: |nothing to press|no method)", System.Text.RegularExpressions.RegexOptions.Multiline))
+        if (Regex.IsMatch(output.ToString(), "^(error: |nothing to press|no method)", RegexOptions.Multiline))
             throw new Xunit.Sdk.XunitException(string.Join("; ", commands) + " -> " + output);
         return output.ToString();
     }
