@@ -148,10 +148,14 @@ public class CharaTalkBalance : MonoBehaviour
     /// iCount is incremented before the switch, so each case is the count after the add. Case 4
     /// means three characters were already shown. In that case the new one takes over a slot, and
     /// the clamp at the end keeps the count at 3. Each new portrait starts at alpha 0 and fades in
-    /// while the others move to their dimmed spots.
+    /// while the others move to their dimmed spots. With others on stage, a null move adds nobody.
     /// </summary>
     public void AddChara(int rotate, string move, string id)
     {
+        if (move == null && iCount > 0)
+        {
+            return;
+        }
         iCount++;
         bAnim = true;
         switch (iCount)
@@ -184,7 +188,8 @@ public class CharaTalkBalance : MonoBehaviour
                 break;
             case 2:
                 
-                // With one character already at MAx, "MID" has no free spot, so it is only logged.
+                // With one character already at MAx, "MID" has no free spot, so it is only logged
+                // and nobody is added.
                 if (move != null)
                 {
 
@@ -210,6 +215,8 @@ public class CharaTalkBalance : MonoBehaviour
                             break;
                         case "MID":
                             GlobalSetting.core.Print("CharaTalkBalance AddChara Only One Chara At Stage But Want In From MID!!");
+                            iCount--;
+                            SetAnimOK();
                             break;
                         case "RIG":
                             iImage[1].gameObject.SetActive(true);
@@ -375,11 +382,13 @@ public class CharaTalkBalance : MonoBehaviour
 
     /// <summary>
     /// Sets the slot's name to the id so later lookups find this character. The rotate value is
-    /// written into the rotation's y component.
+    /// written into the rotation's y component. The slot's face is hidden, since the character
+    /// loaded into it has no expression yet.
     /// </summary>
     private void LoadCharaPic(int tar, string id, float size, int rotate)
     {
         iImage[tar].gameObject.name = id;
+        iFace[tar].gameObject.SetActive(false);
         iImage[tar].sprite = ResourceTool.ImgPrefab.loadSprite("Pic/Chara/" + id);
         iImage[tar].transform.localScale = new Vector2(size, size);
         Quaternion re = iImage[tar].rectTransform.rotation;
@@ -508,8 +517,11 @@ public class CharaTalkBalance : MonoBehaviour
                 tar = i;
             }
         }
-        // The count drops even when Target is not found. In that case tar stays -1 and no tween
-        // starts.
+        // A Target not on stage leaves the count and the busy flag as they were.
+        if (tar < 0)
+        {
+            return;
+        }
         iCount--;
         bAnim = true;
         switch (tar)
@@ -603,6 +615,9 @@ public class CharaTalkBalance : MonoBehaviour
             case 1:
                 LeanTween.value(gameObject, Alpha_T0, 1, 0, Set.tt).setOnComplete(SetAnimOK);
                 break;
+            case 0:
+                SetAnimOK();
+                break;
         }
 
         iCount = 0;
@@ -619,14 +634,17 @@ public class CharaTalkBalance : MonoBehaviour
             case 2:
                 bAnim = true;
                 // With two characters left, the gap is filled from the right. Slot i + 1 is copied
-                // down, and its old place is marked transparent so the next iteration sees it as
-                // empty.
+                // down with its face, and its old place is marked transparent so the next
+                // iteration sees it as empty.
                 for (int i = 0; i < iImage.Length - 1; ++i)
                 {
                     Color c = iImage[i].color;
                     if (c.a == 0)
                     {
                         CopyImg(iImage[i], iImage[i + 1]);
+                        CopyImg(iFace[i], iFace[i + 1]);
+                        iFace[i].gameObject.SetActive(iFace[i + 1].gameObject.activeSelf);
+                        iFace[i + 1].gameObject.SetActive(false);
                         Color Bc = iImage[i + 1].color;
                         Bc.a = 0;
                         iImage[i + 1].color = Bc;
@@ -639,12 +657,14 @@ public class CharaTalkBalance : MonoBehaviour
             case 1:
                 bAnim = true;
                 // With one character left, the first visible portrait in slot 1 or 2 is copied
-                // into slot 0. If slot 0 is the one still visible, nothing is copied.
+                // into slot 0 with its face. If slot 0 is the one still visible, nothing is copied.
                 for (int i = 1; i < iImage.Length; ++i)
                 {
                     if(iImage[i].color.a != 0)
                     {
                         CopyImg(iImage[0], iImage[i]);
+                        CopyImg(iFace[0], iFace[i]);
+                        iFace[0].gameObject.SetActive(iFace[i].gameObject.activeSelf);
                         break;
                     }
                 }
@@ -712,10 +732,10 @@ public class CharaTalkBalance : MonoBehaviour
         {
             return;
         }
-        // If several slots match, the last one wins. If none match, tar stays -1 and nothing
-        // changes.
+        // Only occupied slots are searched, as slots past the count may keep a stale name. If
+        // several match, the last one wins. If none match, tar stays -1 and nothing changes.
         int tar = -1;
-        for (int i = 0; i < iImage.Length; ++i)
+        for (int i = 0; i < iCount; ++i)
         {
             if (iImage[i].gameObject.name == Target)
             {

@@ -137,7 +137,9 @@ public class ShowText : MonoBehaviour {
 										// 判斷有沒有特殊字元結束
 
 										if(string.Compare(getData (iCount),"@")!=0){
+												// Text that ends with a code is done here too.
 												if(iCount >= sData.Length) {
+														iState = (int)ShowText.STATE.START;
 														break;
 												}
 

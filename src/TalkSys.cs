@@ -177,12 +177,12 @@ string IMG_PATH = "Pic/Img";
                             {
                                 state = (int)STATE.WAIT;
                                 // A TALK line needs at least name, portrait and text fields. A
-                                // short line leaves the script in WAIT with iPo on that line, so
-                                // it only moves on through a click.
+                                // short line is passed over: the script waits in WAIT, and a click
+                                // moves on to the next line.
                                 if (sData[iPo].Length < 4)
                                 {
                                     dumpPrint("Update", " GState.m_State : " + STATE_DSP(state) + " , iPo( " + iPo + " ) , Error: TALK Format Error ");
-                                    return;
+                                    break;
                                 }
                                 cTalkBoard.SetData(sData[iPo][3]);
                                 cCharaBalance.Talk(sData[iPo][2]);
@@ -472,26 +472,30 @@ string IMG_PATH = "Pic/Img";
 	/// <summary>
 	/// The fields are command, process type, image name and then parameters for that type. Images
 	/// are stored by name in imgDictionary, so later lines can use the same object again. Each
-	/// branch should end by setting CHECKEND, or the script stays in EFFECT.
+	/// branch ends by setting CHECKEND, or the script stays in EFFECT; a line that can't run, or
+	/// has a type with no branch, sets it at once.
 	/// </summary>
 	public void SetImageProcess(string[] sProcess)
     {
         bool isNew = true;
         if (sProcess.Length < 3)
         {
+            state = (int)STATE.CHECKEND;
             return;
         }
 
         string processType = sProcess[1];
         Debug.Log("IMG_PROCESS  :" + processType);
-        if (processType == null || processType.Length < 2)
+        if (processType == null || processType.Length < 2 || System.Array.IndexOf(new[] { "ON", "OFF", "DELETE", "MOVE", "SCALE", "ZOOM_FADE", "STOP" }, processType) < 0)
         {
+            state = (int)STATE.CHECKEND;
             return;
         }
 
         string sImgName = sProcess[2];
         if (sImgName == null || sImgName.Length < 1)
         {
+            state = (int)STATE.CHECKEND;
             return;
         }
 
@@ -543,6 +547,7 @@ string IMG_PATH = "Pic/Img";
             // layout.
             if (sProcess.Length != 10)
             {
+                state = (int)STATE.CHECKEND;
                 return;
             }
             try
@@ -649,7 +654,7 @@ string IMG_PATH = "Pic/Img";
                 return;
             }
             LeanTween.scale(oImgObject.gameObject, new Vector3(fxScale, fyScale, 1), fFadeTime).setEase(LeanTweenType.easeOutQuad);
-            LeanTween.move(oImgObject.gameObject, new Vector3(iXto, iYto, 0), fFadeTime).setEase(LeanTweenType.easeOutQuad).setOnComplete(() =>
+            LeanTween.moveLocal(oImgObject.gameObject, new Vector3(iXto, iYto, 0), fFadeTime).setEase(LeanTweenType.easeOutQuad).setOnComplete(() =>
             {
                 state = (int)STATE.CHECKEND;
             });
@@ -659,6 +664,7 @@ string IMG_PATH = "Pic/Img";
         {
             if (sProcess.Length != 6)
             {
+                state = (int)STATE.CHECKEND;
                 return;
             }
             try
@@ -692,6 +698,7 @@ string IMG_PATH = "Pic/Img";
         {
             if (sProcess.Length != 12)
             {
+                state = (int)STATE.CHECKEND;
                 return;
             }
             try
@@ -807,13 +814,14 @@ string IMG_PATH = "Pic/Img";
     }
 
     /// <summary>
-    /// Loading a script clears any pending skip target and starts again from the first line.
+    /// Loading a script clears any pending skip target and starts again from the first line. A
+    /// missing file (null) plays as an empty script, so the talk ends.
     /// </summary>
     public void SetTalk(string[][] data)
     {
         sSkipToNext = string.Empty;
         sData.Clear();
-        for (int i = 0; i < data.Length; i++)
+        for (int i = 0; data != null && i < data.Length; i++)
         {
             string[] utf_tmp = data[i];
             sData.Add(utf_tmp);

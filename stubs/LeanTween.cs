@@ -1,4 +1,4 @@
-// Stand-in for the LeanTween tween library: value (float and Vector2), scale and move tweens that
+// Stand-in for the LeanTween tween library: value (float and Vector2), scale and moveLocal tweens that
 // advance each frame with their ease, end exactly on their target, call their completion, and stop
 // when their GameObject is destroyed.
 using System;
@@ -68,10 +68,10 @@ public static class LeanTween
         return Add(gameObject, time, t => gameObject.transform.localScale = new Vector3(Lerp(from.x, to.x, t), Lerp(from.y, to.y, t), Lerp(from.z, to.z, t)));
     }
 
-    public static LTDescr move(GameObject gameObject, Vector3 to, float time)
+    public static LTDescr moveLocal(GameObject gameObject, Vector3 to, float time)
     {
-        Vector3 from = gameObject.transform.position;
-        return Add(gameObject, time, t => gameObject.transform.position = new Vector3(Lerp(from.x, to.x, t), Lerp(from.y, to.y, t), Lerp(from.z, to.z, t)));
+        Vector3 from = gameObject.transform.localPosition;
+        return Add(gameObject, time, t => gameObject.transform.localPosition = new Vector3(Lerp(from.x, to.x, t), Lerp(from.y, to.y, t), Lerp(from.z, to.z, t)));
     }
 
     public static void pauseAll() { foreach (LTDescr d in tweens) d.paused = true; }

@@ -187,6 +187,52 @@ public class RoomTests
         Assert.Contains("<TextDspSpeed>2</TextDspSpeed>", File.ReadAllText(Path.Combine(Play.SaveDir, "GlobalData.xml")));
     }
 
+    /// <summary>The editor's room one: an item's talk, then these script lines in its place.</summary>
+    static CharaTalkBalance Script(params string[] lines)
+    {
+        Play.Editor();
+        Play.Do("click Root/Seek/Object/Item_108");
+        Play.Wait(1f);
+        Play.Get<TalkSys>("Root/TalkSys").SetTalk(lines.Select(l => l.Split(',')).ToArray());
+        Play.Wait(3f);
+        return Play.Get<CharaTalkBalance>("Root/TalkSys/Chara");
+    }
+
+    [Fact]
+    public void ScriptLinesThatCannotRunAreSkippedAndTheTalkEnds()
+    {
+        TextWriter saved = System.Console.Error;
+        StringWriter log = new StringWriter();
+        System.Console.SetError(log);
+        try
+        {
+            Script("IMG_PROCESS,ON", "IMG_PROCESS,X,Key", "IMG_PROCESS,ON,", "IMG_PROCESS,SPIN,Key", "IMG_PROCESS,ON,Key,0,0",
+                "IMG_PROCESS,SCALE,Key,1", "IMG_PROCESS,ZOOM_FADE,Key,1", "TALK,陽介,1", "TALK,陽介,1,頭好痛@r", "EVENT,TextFile/Text/Event/NONE");
+            Play.TalkToSeek();
+        }
+        finally { System.Console.SetError(saved); }
+        Assert.True(Play.Seeking);
+        Assert.DoesNotContain("Exception in", log.ToString());
+    }
+
+    [Fact]
+    public void PortraitsKeepTheirSpeakerAndFaceAsOthersComeAndGo()
+    {
+        CharaTalkBalance stage = Script("C_I,LEF,1", "C_I,MID,2", "C_I,RIG,2", "C_I,RIG,3", "SETFACE,3,2", "TALK,梨乃,2,嗯。",
+            "C_O,LEF,1", "C_P", "C_O,LEF,9", "TALK,雅人,3,走吧。", "C_I,RIG,5", "SETFACE,5,1", "C_I,RIG,7", "TALK,,7,……",
+            "C_OA", "C_OA", "END");
+        Play.Next();
+        Assert.Equal("3", stage.iImage[1].name);
+        Assert.Equal(1f, stage.iImage[1].transform.localScale.x);
+        Assert.True(stage.iFace[1].gameObject.activeSelf);
+        Assert.Equal("Pic/Chara/3_2", stage.iFace[1].sprite.name);
+        Play.Next();
+        Assert.Equal("7", stage.iImage[2].name);
+        Assert.False(stage.iFace[2].gameObject.activeSelf);
+        Play.TalkToSeek();
+        Assert.True(Play.Seeking);
+    }
+
     /// <summary>Room 1 to its door: the butler, the drawer with the key, then the door's code.</summary>
     internal static void PlayRoomOneToTheDoor()
     {
