@@ -341,8 +341,8 @@ public class GlobalSetting : Link_Base{
     }
     
     /// <summary>
-    /// A save counts as existing only when GlobalData.xml and account.xml are both present, or when
-    /// GlobalData.xml is present and the version string equals "1.0.3".
+    /// A save counts as existing when GlobalData.xml and account.xml are both present, or, from
+    /// version 1.0.3 on, when GlobalData.xml alone is present (a save from before account.xml).
     /// </summary>
     private bool checkNewGame() {
         bool result = true; // NewGame
@@ -350,7 +350,7 @@ public class GlobalSetting : Link_Base{
         if (File.Exists (sDataPath + "/GlobalData.xml")) { // XML 存在
             if (File.Exists (sDataPath + "/account.xml")) { // XML 存在、帳號檔案也存在
                 result = false;
-            } else if (string.Equals(Config.AhAppVersion, "1.0.3", System.StringComparison.OrdinalIgnoreCase)) {
+            } else if (System.Version.Parse(Config.AhAppVersion) >= new System.Version(1, 0, 3)) {
                 result = false;
             }
         }// XML 沒檔案
@@ -410,8 +410,11 @@ public class GlobalSetting : Link_Base{
             GD.RoomST = account.RoomST;
         } else {
             // With no account file, the position loaded from GlobalData.xml is kept and a fresh
-            // account is written.
+            // account is written with it.
             account.newUser ();
+            account.RoomID = GD.RoomID;
+            account.SubRoomID = GD.SubRoomID;
+            account.RoomST = GD.RoomST;
             GT.Seialize_a<Account> (sDataPath + "/account.xml", account);
         }
         

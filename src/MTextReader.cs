@@ -86,9 +86,8 @@ public class MTextReader {
 
 	int GetIndexForKey(int inkey, string sData) {
 		for (int i = 0; i < Array.Length; ++i) {
-			// Stops at the first row too short to hold the key column, so later rows are never
-			// searched.
-			if(Array[i].Length <= inkey) break;
+			// A row too short to hold the key column is passed over.
+			if(Array[i].Length <= inkey) continue;
 			if(Array[i] [inkey] == sData) {
 				return i;
 			}

@@ -137,8 +137,9 @@ public class BootTests
         File.Delete(account);
         Play.Start(saveDir: Play.SaveDir);
         Play.Wait(0.1f);
-        Assert.True(Play.Core.isNewGame);
-        Play.Core.GD.RoomID = 3;
+        Assert.False(Play.Core.isNewGame);
+        Assert.Equal(3, Play.Core.GD.RoomID);
+        Assert.Contains("<RoomID>3</RoomID>", File.ReadAllText(account));
         Play.Core.SaveUserData();
         Play.Core.CleanUserData();
         Assert.True(Play.Core.isNewGame);

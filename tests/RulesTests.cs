@@ -78,6 +78,8 @@ public class RulesTests
             Assert.Equal("three", GT.GetText("Table", "3"));
             Assert.Null(GT.ReadFile("Missing").Array);
             Assert.Equal(string.Empty, GT.GetText("Missing", "1"));
+            File.WriteAllText(Path.Combine(Engine.ResourcesFolder, "Keyed.txt"), "Title\r\nName,ID\r\nkey,7\r\n");
+            Assert.Equal("key", GT.ReadFile("Keyed").GetString("7", "Name"));
         }
         finally { Engine.ResourcesFolder = saved; }
     }
