@@ -85,11 +85,11 @@ public class AppQuit : MonoBehaviour {
     }
 
     /// <summary>
-    /// Adds the handlers each time it runs, so calling ShowAD again attaches them again and each ad
-    /// event logs once per call so far.
+    /// Adds the handlers, once for this dialog however often ShowAD runs; OnDestroy takes them off.
     /// </summary>
     void initUnityADS()
     {
+        OnDestroy();
         unityADS.OnFinished += OnFinished;
         unityADS.OnSkipped += OnSkipped;
         unityADS.OnFailed += OnFailed;
@@ -101,6 +101,15 @@ public class AppQuit : MonoBehaviour {
         Debug.Log("initUnityADS  unityADS.OnFinished  ==>  " + unityADS.OnFailed);
         Debug.Log("initUnityADS  unityADS.OnFinished  ==>  " + unityADS.OnNoReadyVideo);
         Debug.Log("initUnityADS  unityADS.OnFinished  ==>  " + unityADS.OnNoReadyRewardVideo);
+    }
+
+    void OnDestroy()
+    {
+        unityADS.OnFinished -= OnFinished;
+        unityADS.OnSkipped -= OnSkipped;
+        unityADS.OnFailed -= OnFailed;
+        unityADS.OnNoReadyVideo -= OnNoReadyVideo;
+        unityADS.OnNoReadyRewardVideo -= OnNoReadyRewardVideo;
     }
 
     // 播放獎勵廣告

@@ -24,10 +24,14 @@ public class ClickCheck : MonoBehaviour
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         if (Physics.Raycast(ray, out hit))
         {
-            // Enter is sent only on the change from no hit to a hit; moving straight from one
-            // collider to another sends no Exit or Enter.
-            if (hover_state == HoverState.NONE)
+            // Enter is sent on the change from no hit to a hit, and on moving straight from one
+            // collider to another, after Exit to the one left.
+            if (hover_state == HoverState.NONE || hit.collider.gameObject != hoveredGO)
             {
+                if (hover_state == HoverState.HOVER && hoveredGO != null)
+                {
+                    hoveredGO.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
+                }
                 Debug.Log("OnMouseEnter : " + this.name);
                 hit.collider.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver); //Fires when the pointer starts hovering over the GameObject.
                 hoveredGO = hit.collider.gameObject;
@@ -36,11 +40,10 @@ public class ClickCheck : MonoBehaviour
         }
         else
         {
-            if (hover_state == HoverState.HOVER)
+            // No Exit goes to an object destroyed while the pointer was over it.
+            if (hover_state == HoverState.HOVER && hoveredGO != null)
             {
                 Debug.Log("OnMouseExit : " + this.name);
-                // Exit goes to the first object entered, which may differ from the last one
-                // hovered over.
                 hoveredGO.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);//Fires when the pointer is no longer over the GameObject.
             }
             hover_state = HoverState.NONE;

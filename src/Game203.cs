@@ -72,7 +72,7 @@ public class Game203 : Game_Base
 			// Random
 			for(int i=0; i<GamePicsNumber; i++)
 			{
-				ii = (int)(Random.value * 15) ;
+				ii = Random.Range(0, 15) ;
 				Nod b ;
 				b = iNum[i] ;
 				iNum[i] = iNum[ii]	;
