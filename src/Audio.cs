@@ -52,15 +52,15 @@ public class Audio : MonoBehaviour
     {
         if (aMU.isPlaying)
         {
-            LeanTween.value(gameObject, updateFade, 0.5f, 0.0f, time).setEase(LeanTweenType.linear).setOnComplete(() =>
+            LeanTween.value(gameObject, updateFade, GlobalSetting.Config.AudioMaxVelume, 0.0f, time).setEase(LeanTweenType.linear).setOnComplete(() =>
             {
                 PlayMU(id);
-                LeanTween.value(gameObject, updateFade, 0.0f, 0.5f, time).setEase(LeanTweenType.linear);
+                LeanTween.value(gameObject, updateFade, 0.0f, GlobalSetting.Config.AudioMaxVelume, time).setEase(LeanTweenType.linear);
             });
         }
         else {
             PlayMU(id);
-            LeanTween.value(gameObject, updateFade, 0.0f, 0.5f, time).setEase(LeanTweenType.linear);
+            LeanTween.value(gameObject, updateFade, 0.0f, GlobalSetting.Config.AudioMaxVelume, time).setEase(LeanTweenType.linear);
         }
     }
     public void updateFade(float val)

@@ -260,7 +260,7 @@ public class CharaTalkBalance : MonoBehaviour
                             LeanTween.value(gameObject, Size_T0, new Vector2(iImage[0].transform.localScale.x, iImage[0].transform.localScale.y), new Vector2(Set.SizeM, Set.SizeM), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Alpha_T0, 0, 1, Set.tt);
                             LeanTween.value(gameObject, Move_T1, new Vector2(iImage[1].rectTransform.anchoredPosition.x, iImage[1].rectTransform.anchoredPosition.y), new Vector2(Set.SEx, Set.SEy), Set.tt).setEase(LeanTweenType.linear);
-                            LeanTween.value(gameObject, Size_T1, new Vector2(iImage[1].transform.localScale.x, iImage[1].transform.localScale.y), new Vector2(0.9f, 0.9f), Set.tt).setEase(LeanTweenType.linear);
+                            LeanTween.value(gameObject, Size_T1, new Vector2(iImage[1].transform.localScale.x, iImage[1].transform.localScale.y), new Vector2(Set.SizeS, Set.SizeS), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Move_T2, new Vector2(iImage[2].rectTransform.anchoredPosition.x, iImage[2].rectTransform.anchoredPosition.y), new Vector2(Set.SFx, Set.SFy), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Size_T2, new Vector2(iImage[2].transform.localScale.x, iImage[2].transform.localScale.y), new Vector2(Set.SizeS, Set.SizeS), Set.tt).setEase(LeanTweenType.linear).setOnComplete(SetAnimOK);
                             break;
@@ -299,7 +299,7 @@ public class CharaTalkBalance : MonoBehaviour
                             LeanTween.value(gameObject, Move_T0, new Vector2(iImage[0].rectTransform.anchoredPosition.x, iImage[0].rectTransform.anchoredPosition.y), new Vector2(-Set.SFx, Set.SFy), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Size_T0, new Vector2(iImage[0].transform.localScale.x, iImage[0].transform.localScale.y), new Vector2(Set.SizeS, Set.SizeS), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Move_T1, new Vector2(iImage[1].rectTransform.anchoredPosition.x, iImage[1].rectTransform.anchoredPosition.y), new Vector2(Set.SEx, Set.SEy), Set.tt).setEase(LeanTweenType.linear);
-                            LeanTween.value(gameObject, Size_T1, new Vector2(iImage[1].transform.localScale.x, iImage[1].transform.localScale.y), new Vector2(0.9f, 0.9f), Set.tt).setEase(LeanTweenType.linear);
+                            LeanTween.value(gameObject, Size_T1, new Vector2(iImage[1].transform.localScale.x, iImage[1].transform.localScale.y), new Vector2(Set.SizeS, Set.SizeS), Set.tt).setEase(LeanTweenType.linear);
                             // Slides in from MFx + Dis = 460 to MFx = 360.
                             LeanTween.value(gameObject, Move_T2, new Vector2(Set.MFx + Set.Dis, Set.MAy), new Vector2(Set.MFx, Set.MFy), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Size_T2, new Vector2(iImage[2].transform.localScale.x, iImage[2].transform.localScale.y), new Vector2(Set.SizeM, Set.SizeM), Set.tt).setEase(LeanTweenType.linear);
@@ -329,7 +329,7 @@ public class CharaTalkBalance : MonoBehaviour
                             LeanTween.value(gameObject, Size_T0, new Vector2(iImage[0].transform.localScale.x, iImage[0].transform.localScale.y), new Vector2(Set.SizeM, Set.SizeM), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Alpha_T0, 0, 1, Set.tt);
                             LeanTween.value(gameObject, Move_T1, new Vector2(iImage[1].rectTransform.anchoredPosition.x, iImage[1].rectTransform.anchoredPosition.y), new Vector2(Set.SEx, Set.SEy), Set.tt).setEase(LeanTweenType.linear);
-                            LeanTween.value(gameObject, Size_T1, new Vector2(iImage[1].transform.localScale.x, iImage[1].transform.localScale.y), new Vector2(0.9f, 0.9f), Set.tt).setEase(LeanTweenType.linear);
+                            LeanTween.value(gameObject, Size_T1, new Vector2(iImage[1].transform.localScale.x, iImage[1].transform.localScale.y), new Vector2(Set.SizeS, Set.SizeS), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Move_T2, new Vector2(iImage[2].rectTransform.anchoredPosition.x, iImage[2].rectTransform.anchoredPosition.y), new Vector2(Set.SFx, Set.SFy), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Size_T2, new Vector2(iImage[2].transform.localScale.x, iImage[2].transform.localScale.y), new Vector2(Set.SizeS, Set.SizeS), Set.tt).setEase(LeanTweenType.linear).setOnComplete(SetAnimOK);
 
@@ -362,7 +362,7 @@ public class CharaTalkBalance : MonoBehaviour
                             LeanTween.value(gameObject, Move_T0, new Vector2(iImage[0].rectTransform.anchoredPosition.x, iImage[0].rectTransform.anchoredPosition.y), new Vector2(-Set.SFx, Set.SFy), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Size_T0, new Vector2(iImage[0].transform.localScale.x, iImage[0].transform.localScale.y), new Vector2(Set.SizeS, Set.SizeS), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Move_T1, new Vector2(iImage[1].rectTransform.anchoredPosition.x, iImage[1].rectTransform.anchoredPosition.y), new Vector2(Set.SEx, Set.SEy), Set.tt).setEase(LeanTweenType.linear);
-                            LeanTween.value(gameObject, Size_T1, new Vector2(iImage[1].transform.localScale.x, iImage[1].transform.localScale.y), new Vector2(0.9f, 0.9f), Set.tt).setEase(LeanTweenType.linear);
+                            LeanTween.value(gameObject, Size_T1, new Vector2(iImage[1].transform.localScale.x, iImage[1].transform.localScale.y), new Vector2(Set.SizeS, Set.SizeS), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Move_T2, new Vector2(Set.MFx + Set.Dis, Set.MAy), new Vector2(Set.MFx, Set.MFy), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Size_T2, new Vector2(iImage[2].transform.localScale.x, iImage[2].transform.localScale.y), new Vector2(Set.SizeM, Set.SizeM), Set.tt).setEase(LeanTweenType.linear);
                             LeanTween.value(gameObject, Alpha_T2, 0, 1, Set.tt).setOnComplete(SetAnimOK);

@@ -13,8 +13,8 @@ public class Game203 : Game_Base
 
 	}
 
-	public UnityEngine.UI.RawImage[] iPic = new UnityEngine.UI.RawImage[15] ;
-	private Nod[] iNum = new Nod[15] ;
+	public UnityEngine.UI.RawImage[] iPic = new UnityEngine.UI.RawImage[GamePicsNumber] ;
+	private Nod[] iNum = new Nod[GamePicsNumber] ;
 	public GameObject gMark ;
 	private string sSave = string.Empty;
 
@@ -72,7 +72,7 @@ public class Game203 : Game_Base
 			// Random
 			for(int i=0; i<GamePicsNumber; i++)
 			{
-				ii = Random.Range(0, 15) ;
+				ii = Random.Range(0, GamePicsNumber) ;
 				Nod b ;
 				b = iNum[i] ;
 				iNum[i] = iNum[ii]	;

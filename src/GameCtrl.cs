@@ -527,9 +527,9 @@ public class GameCtrl : Link_Base {
 						GameOBJ[(int) GameCtrl.OBJG.Loading] = GT.Instantiate("Prefab/LoadingAD","Loading",core.Root);
 						core.isLoading = true;
 						break;
-					case "Game_OK":      GameOBJ[(int) GameCtrl.OBJG.TalkSys].GetComponent<TalkSys>().SetGame(2); break;
-                    case "Game_Fail": GameOBJ[(int) GameCtrl.OBJG.TalkSys].GetComponent<TalkSys>().SetGame(3); break;
-                    case "Game_Cancel": GameOBJ[(int) GameCtrl.OBJG.TalkSys].GetComponent<TalkSys>().SetGame(4); break;
+					case "Game_OK":      GameOBJ[(int) GameCtrl.OBJG.TalkSys].GetComponent<TalkSys>().SetGame((int)TalkSys.GAMERESULT.COMP); break;
+                    case "Game_Fail": GameOBJ[(int) GameCtrl.OBJG.TalkSys].GetComponent<TalkSys>().SetGame((int)TalkSys.GAMERESULT.FAIL); break;
+                    case "Game_Cancel": GameOBJ[(int) GameCtrl.OBJG.TalkSys].GetComponent<TalkSys>().SetGame((int)TalkSys.GAMERESULT.CANCEL); break;
 					case "Game_Over" : 
 						GState.SetState((int) GameCtrl.STATE_START.ENDING, 0);
 						DelLoading = true;

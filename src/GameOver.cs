@@ -121,7 +121,7 @@ public class GameOver : MonoBehaviour
     
     public void BtnFBClick()
     {
-        Application.OpenURL("fb://page/000000000000000");
+        Application.OpenURL(GlobalSetting.URL_FB);
     }
     
     public void BtnTitleClick()

@@ -27,12 +27,12 @@ public class GameOverTrial : MonoBehaviour {
 
     public void BtnFBClick()
     {
-        Application.OpenURL("fb://page/000000000000000");
+        Application.OpenURL(GlobalSetting.URL_FB);
     }
 
     public void BtnWEIBOClick()
     {
-        Application.OpenURL("sinaweibo://userinfo?uid=0000000000");
+        Application.OpenURL(GlobalSetting.URL_WEIBO);
     }
 
     public void BtnTitleClick()
@@ -55,7 +55,7 @@ public class GameOverTrial : MonoBehaviour {
     /// [GameOver 首頁連結專用]跳到下載完整版頁面
     /// </summary>
     public void GotoDownloadReleaseButtonClick() { // GotoDownloadRelease
-        Application.OpenURL("fb://page/000000000000000");
+        Application.OpenURL(GlobalSetting.ReleaseURL);
     }
 
     /// <summary>

@@ -17,7 +17,7 @@ public class GlobalData {
     public int SubRoomID;
 
     // ------
-    public int TextDspSpeed = 1;
+    public int TextDspSpeed = (int)GlobalSetting.TEXT_SPEED.NORMAL;
     
     public List<FlagSet> ItemFlag = new List<FlagSet>();
     public List<FlagSet> Flag = new List<FlagSet>();

@@ -81,7 +81,7 @@ public class GlobalSetting : Link_Base{
     public int AD_NEED_RUN_AFFER_SKIP_TIMES = 2;
     public int AD_NEED_SHOW_WAIT_SECONDS = 2;
 
-    public float fLoadingSec = 1.0f;
+    public float fLoadingSec = Config.Min_LoadingSec;
     
     public bool bEditer = false;
     public bool bTestGame = false;
@@ -482,10 +482,10 @@ public class GlobalSetting : Link_Base{
         // On replay, the Root object is rebuilt and boot jumps to the title or editor state,
         // skipping the logo.
         if (core.iRePlay > 0) {
-            Destroy(core.GameOBJ[0]);
-            core.GameOBJ[0] = new GameObject();
-            core.GameOBJ[0].name = "Root";
-            core.Root = core.GameOBJ[0].transform;
+            Destroy(core.GameOBJ[(int)OBJG.Root]);
+            core.GameOBJ[(int)OBJG.Root] = new GameObject();
+            core.GameOBJ[(int)OBJG.Root].name = "Root";
+            core.Root = core.GameOBJ[(int)OBJG.Root].transform;
 
             if (bEditer) {
                 core.GState.m_State = (int)STATE_START.EDITER;
@@ -504,10 +504,9 @@ public class GlobalSetting : Link_Base{
         // Keeps the screen awake for the whole session.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
-        GameOBJ = new GameObject[2];
+        GameOBJ = new GameObject[(int)OBJG.MAX];
 
-        // Allocates 5 state slots, one per STATE_START value before MAX.
-        GState.InitState(5);
+        GState.InitState((int)STATE_START.MAX);
         if (bEditer) {
             GState.m_State = (int)STATE_START.EDITER;
         }else{
@@ -568,8 +567,8 @@ public class GlobalSetting : Link_Base{
         sDataPath = Application.persistentDataPath;
         GD.init();
         ResetRoot();
-        Destroy(GameOBJ[1]);
-        GameOBJ[1] = GT.Instantiate("Prefab/GameCtrl", "GameCtrl");                           
+        Destroy(GameOBJ[(int)OBJG.Interface]);
+        GameOBJ[(int)OBJG.Interface] = GT.Instantiate("Prefab/GameCtrl", "GameCtrl");                           
         GState.SetState((int)STATE_START.WAIT);
     }
 

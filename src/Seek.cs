@@ -317,7 +317,7 @@ public class Seek : MonoBehaviour
         }
         else
         {
-            PanelLightMask.GetComponent<CanvasGroup>().alpha = 0.7f;
+            PanelLightMask.GetComponent<CanvasGroup>().alpha = GlobalSetting.Config.LIGHT_MASK_ALPHA;
         }
     }
 

@@ -147,7 +147,7 @@ public class ShowText : MonoBehaviour {
 												// With no speaker name shown, narration text is
 												// tinted gold.
 												if(tName.text.Length<1){
-												addStr = "<color=#E5D48F>"+addStr+"</color>";
+												addStr = "<color=" + GlobalSetting.Config.CHAR_SELF_DSP_TEXT_COLOR + ">"+addStr+"</color>";
 												}
 
 												if(sColor!="w"){
@@ -162,7 +162,7 @@ public class ShowText : MonoBehaviour {
 																addStr = "<color=blue>"+addStr+"</color>";
 																break;
 														case "h":  
-																addStr = "<color=#E5D48F>"+addStr+"</color>";
+																addStr = "<color=" + GlobalSetting.Config.CHAR_SELF_DSP_TEXT_COLOR + ">"+addStr+"</color>";
 																break;
 														case "o":
 																addStr = "<color=#ffa500ff>"+addStr+"</color>";

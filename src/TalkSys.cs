@@ -54,14 +54,14 @@ string IMG_PATH = "Pic/Img";
     {
         switch (st)
         {
-            case (0): return "CLOSE";
-            case (1): return "PROC";
-            case (2): return "WAIT";
-            case (3): return "GAME";
-            case (4): return "CHECKEND";
-            case (5): return "EFFECT";
-            case (6): return "FADEIN";
-            case (7): return "MAX";
+            case ((int)STATE.CLOSE): return "CLOSE";
+            case ((int)STATE.PROC): return "PROC";
+            case ((int)STATE.WAIT): return "WAIT";
+            case ((int)STATE.GAME): return "GAME";
+            case ((int)STATE.CHECKEND): return "CHECKEND";
+            case ((int)STATE.EFFECT): return "EFFECT";
+            case ((int)STATE.FADEIN): return "FADEIN";
+            case ((int)STATE.MAX): return "MAX";
         }
         return "NONE";
     }
@@ -103,11 +103,11 @@ string IMG_PATH = "Pic/Img";
             case ((int)STATE.PROC):
                 {
                     string dbgs = string.Empty;
-                    // Reaching the end of the script reports completion and sets state to 0
-                    // (CLOSE), so Update does nothing more until SetTalk is called again.
+                    // Reaching the end of the script reports completion and sets state to CLOSE,
+                    // so Update does nothing more until SetTalk is called again.
                     if (iPo >= sData.Count)
                     {
-                        SendMSG2Ctrl("Talk_Compleate", 0);
+                        SendMSG2Ctrl("Talk_Compleate", (int)STATE.CLOSE);
                         return;
                     }
 
@@ -208,10 +208,10 @@ string IMG_PATH = "Pic/Img";
                                 Destroy(gGame);
                             }
                             // Only one mini-game runs at a time; the last one is destroyed before
-                            // the new one is made. The result starts at 1 (PLAY) until SetGame
-                            // reports an outcome.
+                            // the new one is made. The result starts at PLAY until SetGame reports
+                            // an outcome.
                             gGame = GT.Instantiate("Prefab/Game/" + sData[iPo][1], sData[iPo][1], tGame);
-                            iGameResult = 1;
+                            iGameResult = (int)GAMERESULT.PLAY;
                             cCharaBalance.gameObject.SetActive(false);
                             cTalkBoard.Reset();
                             cTalkBoard.gameObject.SetActive(false);
@@ -225,7 +225,7 @@ string IMG_PATH = "Pic/Img";
                             {
                                 if (!GlobalSetting.core.CheckActFlag(sData[iPo][i]))
                                 {
-                                    SendMSG2Ctrl("Talk_Compleate", 0);
+                                    SendMSG2Ctrl("Talk_Compleate", (int)STATE.CLOSE);
                                     return;
                                 }
                             }
@@ -309,7 +309,7 @@ string IMG_PATH = "Pic/Img";
                             state = (int)STATE.EFFECT;
                             cBG2.gameObject.SetActive(true);
                             cBG2.SetBG(sData[iPo][1]);
-                            LeanTween.value(gameObject, updateBG2FadeIn, 0f, 1f, 2f).setEase(LeanTweenType.easeOutQuad).setOnComplete(() =>
+                            LeanTween.value(gameObject, updateBG2FadeIn, 0f, 1f, GlobalSetting.Config.BG2FadeIn).setEase(LeanTweenType.easeOutQuad).setOnComplete(() =>
                             {
                                 state = (int)STATE.CHECKEND;
                                 cBG2.SetBlackAlpha(1);
@@ -321,7 +321,7 @@ string IMG_PATH = "Pic/Img";
                             break;
                         case ("BGOUT"):
                             state = (int)STATE.EFFECT;
-                            LeanTween.value(gameObject, updateBG2FadeIn, 1f, 0f, 2f).setEase(LeanTweenType.easeOutQuad).setOnComplete(() =>
+                            LeanTween.value(gameObject, updateBG2FadeIn, 1f, 0f, GlobalSetting.Config.BG2FadeIn).setEase(LeanTweenType.easeOutQuad).setOnComplete(() =>
                             {
                                 state = (int)STATE.CHECKEND;
                             });
@@ -331,7 +331,7 @@ string IMG_PATH = "Pic/Img";
                         case ("BG_NONE"):
                             state = (int)STATE.EFFECT;
                             cBG2.SetBlackAlpha(0);
-                            LeanTween.value(gameObject, updateBG2FadeIn, 1f, 0f, 2f).setEase(LeanTweenType.easeOutQuad).setOnComplete(() =>
+                            LeanTween.value(gameObject, updateBG2FadeIn, 1f, 0f, GlobalSetting.Config.BG2FadeIn).setEase(LeanTweenType.easeOutQuad).setOnComplete(() =>
                             {
                                 state = (int)STATE.CHECKEND;
                             });
@@ -364,7 +364,7 @@ string IMG_PATH = "Pic/Img";
 
 
                         case ("TO_SEEK"):
-                            SendMSG2Ctrl("Talk_Compleate", 0);
+                            SendMSG2Ctrl("Talk_Compleate", (int)STATE.CLOSE);
                             return;
 
                         case ("RESETROOMITEM"):
@@ -377,15 +377,15 @@ string IMG_PATH = "Pic/Img";
                             GlobalSetting.core.GD.TimePo++;
                             GlobalSetting.core.GD.SubRoomID = 0;
                             GlobalSetting.core.GD.RoomST = 0;
-                            SendMSG2Ctrl("ChangeRoom", 0);
+                            SendMSG2Ctrl("ChangeRoom", (int)STATE.CLOSE);
                             break;
 
                         case ("END"):
-                            SendMSG2Ctrl("Talk_Compleate", 0);
+                            SendMSG2Ctrl("Talk_Compleate", (int)STATE.CLOSE);
                             break;
 
                         case ("GAMEOVER"):
-                            SendMSG2Ctrl("Game_Over", 0);
+                            SendMSG2Ctrl("Game_Over", (int)STATE.CLOSE);
                             break;
 
 
@@ -413,11 +413,11 @@ string IMG_PATH = "Pic/Img";
                 }
 
             case ((int)STATE.GAME):
-                // Result 3 (FAIL) keeps the game open and waits. 4 (CANCEL) ends the script. 2
-                // (COMP) removes the game and brings back the talk UI.
+                // FAIL keeps the game open and waits. CANCEL ends the script. COMP removes the game
+                // and brings back the talk UI.
                 switch (iGameResult)
                 {
-                    case (2):
+                    case ((int)GAMERESULT.COMP):
                         {
                             state = (int)STATE.CHECKEND;
                             Destroy(gGame);
@@ -425,13 +425,13 @@ string IMG_PATH = "Pic/Img";
                             cTalkBoard.gameObject.SetActive(true);
                             break;
                         }
-                    case (3):
+                    case ((int)GAMERESULT.FAIL):
                         {
                             break;
                         }
-                    case (4):
+                    case ((int)GAMERESULT.CANCEL):
                         {
-                            SendMSG2Ctrl("Talk_Compleate", 0);
+                            SendMSG2Ctrl("Talk_Compleate", (int)STATE.CLOSE);
                             break;
                         }
                 }
@@ -441,7 +441,7 @@ string IMG_PATH = "Pic/Img";
             case ((int)STATE.CHECKEND):
                 if (iPo >= sData.Count)
                 {
-                    SendMSG2Ctrl("Talk_Compleate", 0);
+                    SendMSG2Ctrl("Talk_Compleate", (int)STATE.CLOSE);
                 }
                 else
                 {

@@ -45,14 +45,14 @@ public class Title : Link_Base
         gSetting.SetActive(false);
         gReplayNewGame.SetActive(false);
         gRoomChoice.SetActive(false);
-        // Buttons appear only after the 1.5 s background fade completes, in GameStart.
-        LeanTween.value(gameObject, Alpha, 0f, 1.0f, 1.5f).setOnComplete(GameStart);
+        // Buttons appear only after the background fade completes, in GameStart.
+        LeanTween.value(gameObject, Alpha, 0f, 1.0f, GlobalSetting.Config.TitleSec).setOnComplete(GameStart);
 
         iRoomChoiceClick1 = 0;
         iRoomChoiceClick2 = 0;
         iRoomChoiceClick3 = 0;
 
-        string sVersionText = Application.version + "_1.2.170913";
+        string sVersionText = Application.version + "_" + GlobalSetting.Config.AhAppVersion;
         
         if (oVersionText != null)
         {
@@ -171,9 +171,9 @@ public class Title : Link_Base
     public void DspTextSlow()
     {
         GlobalSetting.core.Print("DspTextSlow(" + GlobalSetting.core.GetTextSpeed() + ").................................");
-        if (GlobalSetting.core.GetTextSpeed() != 0)
+        if (GlobalSetting.core.GetTextSpeed() != (int)GlobalSetting.TEXT_SPEED.SLOW)
         {
-            GlobalSetting.core.SetTextSpeed(0);
+            GlobalSetting.core.SetTextSpeed((int)GlobalSetting.TEXT_SPEED.SLOW);
             Vector2 pos = gSetBTN3.transform.localPosition;
             pos.x = 125.0f;
             gSetBTN3.transform.localPosition = pos;
@@ -184,9 +184,9 @@ public class Title : Link_Base
     public void DspTextNormal()
     {
         GlobalSetting.core.Print("DspTextNormal(" + GlobalSetting.core.GetTextSpeed() + ").................................");
-        if (GlobalSetting.core.GetTextSpeed() != 1)
+        if (GlobalSetting.core.GetTextSpeed() != (int)GlobalSetting.TEXT_SPEED.NORMAL)
         {
-            GlobalSetting.core.SetTextSpeed(1);
+            GlobalSetting.core.SetTextSpeed((int)GlobalSetting.TEXT_SPEED.NORMAL);
             Vector2 pos = gSetBTN3.transform.localPosition;
             pos.x = 210.0f;
             gSetBTN3.transform.localPosition = pos;
@@ -197,9 +197,9 @@ public class Title : Link_Base
     public void DspTextFast()
     {
         GlobalSetting.core.Print("DspTextFast(" + GlobalSetting.core.GetTextSpeed() + ").................................");
-        if (GlobalSetting.core.GetTextSpeed() != 2)
+        if (GlobalSetting.core.GetTextSpeed() != (int)GlobalSetting.TEXT_SPEED.FAST)
         {
-            GlobalSetting.core.SetTextSpeed(2);
+            GlobalSetting.core.SetTextSpeed((int)GlobalSetting.TEXT_SPEED.FAST);
             Vector2 pos = gSetBTN3.transform.localPosition;
             pos.x = 300.0f;
             gSetBTN3.transform.localPosition = pos;
@@ -342,19 +342,19 @@ public class Title : Link_Base
         pos = gSetBTN3.transform.localPosition;
         switch (GlobalSetting.core.GetTextSpeed())
         {
-            case 0:
+            case (int)GlobalSetting.TEXT_SPEED.SLOW:
                 {
                     pos.x = 125.0f;
                     gSetBTN3.transform.localPosition = pos;
                 }
                 break;
-            case 1:
+            case (int)GlobalSetting.TEXT_SPEED.NORMAL:
                 {
                     pos.x = 210.0f;
                     gSetBTN3.transform.localPosition = pos;
                 }
                 break;
-            case 2:
+            case (int)GlobalSetting.TEXT_SPEED.FAST:
                 {
                     pos.x = 300.0f;
                     gSetBTN3.transform.localPosition = pos;

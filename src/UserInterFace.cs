@@ -285,9 +285,9 @@ public class UserInterFace : MonoBehaviour
     /// </summary>
     public void DspTextSlow()
     {
-        if (GlobalSetting.core.GetTextSpeed() != 0)
+        if (GlobalSetting.core.GetTextSpeed() != (int)GlobalSetting.TEXT_SPEED.SLOW)
         {
-            GlobalSetting.core.SetTextSpeed(0);
+            GlobalSetting.core.SetTextSpeed((int)GlobalSetting.TEXT_SPEED.SLOW);
             Vector2 pos = gSetBTN3.transform.localPosition;
             pos.x = 125.0f;
             gSetBTN3.transform.localPosition = pos;
@@ -297,9 +297,9 @@ public class UserInterFace : MonoBehaviour
 
     public void DspTextNormal()
     {
-        if (GlobalSetting.core.GetTextSpeed() != 1)
+        if (GlobalSetting.core.GetTextSpeed() != (int)GlobalSetting.TEXT_SPEED.NORMAL)
         {
-            GlobalSetting.core.SetTextSpeed(1);
+            GlobalSetting.core.SetTextSpeed((int)GlobalSetting.TEXT_SPEED.NORMAL);
             Vector2 pos = gSetBTN3.transform.localPosition;
             pos.x = 210.0f;
             gSetBTN3.transform.localPosition = pos;
@@ -309,9 +309,9 @@ public class UserInterFace : MonoBehaviour
 
     public void DspTextFast()
     {
-        if (GlobalSetting.core.GetTextSpeed() != 2)
+        if (GlobalSetting.core.GetTextSpeed() != (int)GlobalSetting.TEXT_SPEED.FAST)
         {
-            GlobalSetting.core.SetTextSpeed(2);
+            GlobalSetting.core.SetTextSpeed((int)GlobalSetting.TEXT_SPEED.FAST);
             Vector2 pos = gSetBTN3.transform.localPosition;
             pos.x = 300.0f;
             gSetBTN3.transform.localPosition = pos;
@@ -353,24 +353,23 @@ public class UserInterFace : MonoBehaviour
                 gSetBTN2.transform.localPosition = pos;
             }
 
-            int iMess = GlobalSetting.core.GetTextSpeed();
-            switch (iMess)
+            switch (GlobalSetting.core.GetTextSpeed())
             {
-                case 0:
+                case (int)GlobalSetting.TEXT_SPEED.SLOW:
                     {
                         Vector2 pos = gSetBTN3.transform.localPosition;
                         pos.x = 125.0f;
                         gSetBTN3.transform.localPosition = pos;
                     }
                     break;
-                case 1:
+                case (int)GlobalSetting.TEXT_SPEED.NORMAL:
                     {
                         Vector2 pos = gSetBTN3.transform.localPosition;
                         pos.x = 210.0f;
                         gSetBTN3.transform.localPosition = pos;
                     }
                     break;
-                case 2:
+                case (int)GlobalSetting.TEXT_SPEED.FAST:
                     {
                         Vector2 pos = gSetBTN3.transform.localPosition;
                         pos.x = 300.0f;
@@ -689,7 +688,7 @@ public class UserInterFace : MonoBehaviour
     private string BindPageText(int idx)
     {
         // Shows idx + 1 as the note number; any "<br>" in the note text becomes a newline.
-        string pageData_str = "<b>" + "<size=" + 28 + "> <color=black>[ <color=red>" + ((int)(idx+1)) + "</color> ] " + m_NotebookItemsList[idx].noteLabel + "</color> </size> </b>\n\n<size=" + 24 + "><color=black>" + m_NotebookItemsList[idx].noteData + "</color> </size>\n\n\n<size=" + 24 + "> <color=#800000>" + m_NotebookItemsList[idx].noteTimestamp + "\n@古董旅店( " + m_NotebookItemsList[idx].noteAt + " )</color> </size>";
+        string pageData_str = "<b>" + "<size=" + GlobalSetting.Config.NOTEBOOK_HEAD_FONT_SIZE + "> <color=" + GlobalSetting.Config.NOTEBOOK_HEAD_FONT_COLOR + ">[ <color=" + GlobalSetting.Config.NOTEBOOK_HEAD_NUM_FONT_COLOR + ">" + (idx+1) + "</color> ] " + m_NotebookItemsList[idx].noteLabel + "</color> </size> </b>\n\n<size=" + GlobalSetting.Config.NOTEBOOK_CONTENT_FONT_SIZE + "><color=" + GlobalSetting.Config.NOTEBOOK_CONTENT_FONT_COLOR + ">" + m_NotebookItemsList[idx].noteData + "</color> </size>\n\n\n<size=" + GlobalSetting.Config.NOTEBOOK_FOOTER_FONT_SIZE + "> <color=" + GlobalSetting.Config.NOTEBOOK_FOOTER_FONT_COLOR + ">" + m_NotebookItemsList[idx].noteTimestamp + "\n@古董旅店( " + m_NotebookItemsList[idx].noteAt + " )</color> </size>";
         pageData_str = pageData_str.Replace("<br>", "\n");
 
         GlobalSetting.core.Print("########> BindPageText  :  " + pageData_str);

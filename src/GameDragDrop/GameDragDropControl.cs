@@ -68,7 +68,7 @@ namespace GameDragDrop
             // to the first empty answer slot. If none is empty it stays put.
             if (oDragHandler.onSetting)
             {
-                for (int i = 0; i < 9; ++i)
+                for (int i = 0; i < iSlotSelectNumbers; ++i)
                 {
                     targetSlot = SlotSelects[i];
                     if (!targetSlot.item)
@@ -84,7 +84,7 @@ namespace GameDragDrop
             }
             else
             {
-                for (int i = 0; i < 4; ++i)
+                for (int i = 0; i < iSlotSettingNumbers; ++i)
                 {
                     targetSlot = SlotSettings[i];
                     if (!targetSlot.item)
