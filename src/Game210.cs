@@ -21,9 +21,7 @@ public class Game210 : Game_Base
 		if(GlobalSetting.core)  GlobalSetting.core.aAudio.PlaySE("1", 1) ; // 齒輪咬合聲
 
 		string sNum ;
-		int iTmp;
-		iTmp = num[0].GetNum();
-		sNum = iTmp.ToString() + num[1].GetNum().ToString() + num[2].GetNum().ToString() + num[3].GetNum().ToString() ;
+		sNum = num[0].GetNum().ToString() + num[1].GetNum().ToString() + num[2].GetNum().ToString() + num[3].GetNum().ToString() ;
 		
 		if(sNum == Ans)
 		{

@@ -64,10 +64,8 @@ public class GlobalData {
 		MTextReader tempT = GT.ReadFile("TextFile/Data/Flag");
 		for (int i = 0; i < tempT.Array.Length; i++){
 			FlagSet temp = new FlagSet();
-			{
-				temp.ID = tempT.Array[i][0];
-				temp.ST = 0;
-			};
+			temp.ID = tempT.Array[i][0];
+			temp.ST = 0;
 			Flag.Add(temp);
 		}
 	}

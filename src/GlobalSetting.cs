@@ -636,8 +636,7 @@ public class GlobalSetting : Link_Base{
     }
 
     void GoTitle() {
-        int flag = GState.Content[GState.m_State].ST;
-        switch (flag){
+        switch (GState.Content[GState.m_State].ST){
             case 0:
                 GState.Content[GState.m_State].AddST();
                 break;

@@ -51,7 +51,7 @@ public class Loading : MonoBehaviour {
 				tHistory.text = GT.GetText("TextFile/Text/Chara",iChara_ID.ToString(),2);
 
 				// Fades the canvas group from 0 to 1 over one second.
-				LeanTween.value(gameObject,new Action<float>(UpdateFadeIn),0f,1f,1f).setEase(LeanTweenType.easeOutCubic);
+				LeanTween.value(gameObject,UpdateFadeIn,0f,1f,1f).setEase(LeanTweenType.easeOutCubic);
 		}
 
 		public void UpdateFadeIn(float val) {

@@ -122,7 +122,7 @@ public class LoadingAD : MonoBehaviour {
 		}
 
 		public void close_loading(){
-				LeanTween.value(gameObject,new Action<float>(UpdateFadeIn),0f,1f,1f).setEase(LeanTweenType.easeOutCubic);
+				LeanTween.value(gameObject,UpdateFadeIn,0f,1f,1f).setEase(LeanTweenType.easeOutCubic);
 		}
 
 		private void load_normal(){					
@@ -130,7 +130,7 @@ public class LoadingAD : MonoBehaviour {
 				AdPanel.SetActive(false);
 				LoadingPanel.SetActive(true);
 
-				LeanTween.value(gameObject,new Action<float>(UpdateFadeIn),0f,1f,0.5f).setEase(LeanTweenType.easeOutCubic);
+				LeanTween.value(gameObject,UpdateFadeIn,0f,1f,0.5f).setEase(LeanTweenType.easeOutCubic);
 
 				GlobalSetting.core.isCloseADLoading = true;
 		}
@@ -144,7 +144,7 @@ public class LoadingAD : MonoBehaviour {
 				AdPanel.SetActive(true);
 				LoadingPanel.SetActive(false);
 
-				LeanTween.value(gameObject,new Action<float>(UpdateFadeIn),0f,1f,1f).setEase(LeanTweenType.easeOutCubic);
+				LeanTween.value(gameObject,UpdateFadeIn,0f,1f,1f).setEase(LeanTweenType.easeOutCubic);
 		}
 
 		/// <summary>
@@ -156,7 +156,7 @@ public class LoadingAD : MonoBehaviour {
 				AdPanel.SetActive(false);
 				LoadingPanel.SetActive(false);
 				AdWillShowPanel.SetActive(true);
-				LeanTween.value(gameObject,new Action<float>(UpdateFadeIn),0f,1f,1f).setEase(LeanTweenType.easeOutCubic);
+				LeanTween.value(gameObject,UpdateFadeIn,0f,1f,1f).setEase(LeanTweenType.easeOutCubic);
 				// wait n seconds
 				StartCoroutine(ShowADWaitForSeconds(GlobalSetting.core.AD_NEED_SHOW_WAIT_SECONDS));
 		}
@@ -181,7 +181,6 @@ public class LoadingAD : MonoBehaviour {
 
 				GameCtrl gc = (GameCtrl)GlobalSetting.core.GetController();
 				gc.DelLoading = true;				
-				gc = null;	
 				GlobalSetting.core.isCloseADLoading = true;
 		}
 

@@ -33,8 +33,7 @@ public class MTextReader {
 	public bool LoadTextFile (string sFileName, char[] trims)
 	{
 		
-		string sFile = sFileName;
-		TextAsset doc_boss = Resources.Load (sFile, typeof(TextAsset)) as TextAsset;
+		TextAsset doc_boss = Resources.Load (sFileName, typeof(TextAsset)) as TextAsset;
 		if (doc_boss == null) {
 			Debug.LogError("*****LoadFile Failed :" + sFileName );
 			return false;

@@ -57,8 +57,7 @@ public class Seek : MonoBehaviour
         {
             if (mtr.Array[i][(int) ItemShow.SRID] == SubRoomID.ToString())
             {
-                string[] temp = mtr.Array[i];
-                ItemShowRule.Add(temp);
+                ItemShowRule.Add(mtr.Array[i]);
             }
         }
     }

@@ -823,8 +823,7 @@ string IMG_PATH = "Pic/Img";
         sData.Clear();
         for (int i = 0; data != null && i < data.Length; i++)
         {
-            string[] utf_tmp = data[i];
-            sData.Add(utf_tmp);
+            sData.Add(data[i]);
         }
         iPo = 0;
 
@@ -840,9 +839,9 @@ string IMG_PATH = "Pic/Img";
         gClickTalkPoint.SetActive(false);
         sSkipToNext = string.Empty;
         sData.Clear();
-        string[] utf_tmp = new string[1];
-        utf_tmp[0] = data;
-        sData.Add(utf_tmp);
+        string[] line = new string[1];
+        line[0] = data;
+        sData.Add(line);
         iPo = 0;
         state = (int)STATE.PROC;
     }

@@ -307,8 +307,6 @@ public class Title : Link_Base
     /// </summary>
     public void Setup()
     {
-        bool bool_Temp = true;
-
         gPanel.SetActive(false);
         gSetting.SetActive(true);
 
@@ -318,7 +316,7 @@ public class Title : Link_Base
             pos.x = 210.0f;
             gSetBTN1.transform.localPosition = pos;
         }
-        else if (GlobalSetting.core.aAudio.bMU == bool_Temp)
+        else if (GlobalSetting.core.aAudio.bMU == true)
         {
             pos.x = 125.0f;
             gSetBTN1.transform.localPosition = pos;
@@ -330,7 +328,7 @@ public class Title : Link_Base
             pos.x = 210.0f;
             gSetBTN2.transform.localPosition = pos;
         }
-        else if (GlobalSetting.core.aAudio.bSE == bool_Temp)
+        else if (GlobalSetting.core.aAudio.bSE == true)
         {
             pos = gSetBTN2.transform.localPosition;
             pos.x = 125.0f;
