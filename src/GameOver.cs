@@ -108,8 +108,8 @@ public class GameOver : MonoBehaviour
     public bool CompTime(float sec)
     {
         // Uses fixedTime, so elapsed time freezes while timeScale is 0.
-        float flag = Time.fixedTime - SaveTime;
-        if (flag >= sec)
+        float fElapsed = Time.fixedTime - SaveTime;
+        if (fElapsed >= sec)
         {
             return true;
         }

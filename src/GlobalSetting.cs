@@ -152,8 +152,8 @@ public class GlobalSetting : Link_Base{
     /// </summary>
     public bool CompADTime1()
     {
-        float flag = Time.fixedTime - ADSaveTime;
-        if (flag >= ADfCD)
+        float fElapsed = Time.fixedTime - ADSaveTime;
+        if (fElapsed >= ADfCD)
         {
             return true;
         }
@@ -499,7 +499,7 @@ public class GlobalSetting : Link_Base{
         SetADTime();
     }
 
-    new void Start () {
+    void Start () {
         Print("====GlobalSetting=====Start========== core [    " + core + " ]==================================================================");
         // Keeps the screen awake for the whole session.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
@@ -514,7 +514,7 @@ public class GlobalSetting : Link_Base{
         }
     }
 
-    private new void FixedUpdate () {
+    private void FixedUpdate () {
         Update_Game();
     }
 

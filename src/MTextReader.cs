@@ -33,14 +33,14 @@ public class MTextReader {
 	public bool LoadTextFile (string sFileName, char[] trims)
 	{
 		
-		TextAsset doc_boss = Resources.Load (sFileName, typeof(TextAsset)) as TextAsset;
-		if (doc_boss == null) {
+		TextAsset doc = Resources.Load (sFileName, typeof(TextAsset)) as TextAsset;
+		if (doc == null) {
 			Debug.LogError("*****LoadFile Failed :" + sFileName );
 			return false;
 		}
 		// Lines of length 0 or 1 are dropped, and so is any line containing '#', anywhere in the
 		// line, not only at its start.
-		string [] temp = doc_boss.text.Split('\n');
+		string [] temp = doc.text.Split('\n');
 		
 		ArrayList workingList = new ArrayList();  
 		workingList.Clear();

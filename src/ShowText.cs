@@ -47,8 +47,8 @@ public class ShowText : MonoBehaviour {
 								int index = show_text.IndexOf ("@");							
 								// Throws if "@" is the last character, because Substring needs two
 								// characters.
-								string xaa = show_text.Substring (index, 2);								
-								show_text = show_text.Replace (xaa, string.Empty);
+								string sCode = show_text.Substring (index, 2);								
+								show_text = show_text.Replace (sCode, string.Empty);
 						}
 
 				}

@@ -27,8 +27,8 @@ namespace GameDragDrop
             if (img)
             {
                 string path = "Pics/" + m_number;
-                Sprite gObject = Resources.Load<Sprite>(path);
-                img.sprite = gObject;
+                Sprite oSprite = Resources.Load<Sprite>(path);
+                img.sprite = oSprite;
             }
         }
 
