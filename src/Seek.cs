@@ -9,11 +9,11 @@ public class Seek : MonoBehaviour
     public GameObject PanelObject;
     public GameObject PanelUI;
 
+    /// <summary>
+    /// Column layout of a row in ItemShow_&lt;RoomID&gt;; F1 to F3 hold optional flag
+    /// conditions.
+    /// </summary>
     private enum ItemShow {
-        /// <summary>
-        /// Column layout of a row in ItemShow_&lt;RoomID&gt;; F1 to F3 hold optional flag
-        /// conditions.
-        /// </summary>
         SRID = 0, //room index	
         ItemID = 1, //物品ID
         Pox = 2,
